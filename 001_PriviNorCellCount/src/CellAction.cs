@@ -51,11 +51,21 @@ namespace PriviNor.CellCount
 	    ChangeDead = 32,  
 	    ChangeUncertain = 64,
 	    Remove = 128, 
+
+        // The names the program uses.
+        StarterOption = None,
+        Add_Live = AddLive,
+        Add_Dead = AddDead,
+        ChangeToLive = ChangeLive,
+        ChangeToDead = ChangeDead,
+        Delete = Remove,
     }
 
     /// <summary>
     /// The combined values are bit unions, for example live_dead = 2|4. Code elsewhere tests
     /// membership by checking that a status is a subset of the requested flags.
+    /// Flag values: live, dead, justCell and uncertain are separate bits, so a combined member is a
+    /// bitwise OR of them, e.g. live_dead is 2 | 4 = 6.
     /// </summary>
     public enum CellLivingStatus
     {
@@ -69,6 +79,20 @@ namespace PriviNor.CellCount
         uncertain = 16,
         live_dead_uncertain = 22,
         live_dead_justCell_uncertain = 30,
+
+        // The names the program uses: justCell is the total (any cell) bin, live_dead_justCell
+        // the whole population.
+        None = none,
+        Not_Available = none,
+        Live = live,
+        LiveCell = live,
+        CellLivingStatusLiveCell = live,
+        Dead = dead,
+        DeadCell = dead,
+        CellLivingStatusDeadCell = dead,
+        BiLivingCell = justCell,
+        CellLivingStatusTotalCell = justCell,
+        Total = live_dead_justCell,
     }
 
     public enum FittingInfo

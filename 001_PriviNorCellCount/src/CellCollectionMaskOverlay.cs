@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Drawing;
 
 using PriviNor.Masks;
-using EZCommon;
 
 namespace PriviNor.CellCount
 {

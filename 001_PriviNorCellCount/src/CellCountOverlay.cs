@@ -2,7 +2,8 @@ using System;
 using System.Drawing;
 
 using PriviNor.Masks;
-using EZCommon;
+using PriviNor.Common;
+using PriviNor.Common.Xml;
 
 namespace PriviNor.CellCount
 {
@@ -370,4 +371,76 @@ namespace PriviNor.CellCount
 
 		#endregion
 	}
+
+    /// <summary>
+    /// Wraps a CellLivingStatus so it can be shown by name; DisplayName returns the same text as
+    /// ToString.
+    /// </summary>
+    public class CellLivingStatusExt
+    {
+        private CellLivingStatus _status;
+        public CellLivingStatus CellLivingStatus
+        {
+            get { return _status; }
+            set { _status = value; }
+        }
+        public string DisplayName
+        {
+            get { return this.ToString(); }
+        }
+        public CellLivingStatusExt(CellLivingStatus status)
+        {
+            _status = status;
+        }
+        public CellLivingStatusExt()
+        {
+        }
+        /// <summary>
+        /// Only the named members get text; any other combination, such as live | uncertain, falls
+        /// to default and returns an empty string.
+        /// </summary>
+        public override string ToString()
+        {
+            string str = "";
+            switch (_status)
+            {
+                case CellLivingStatus.none:
+                    str = "not defined";
+                    break;
+                case CellLivingStatus.live:
+                    str = "Live Cell";
+                    break;
+                case CellLivingStatus.dead:
+                    str = "Dead Cell";
+                    break;
+                case CellLivingStatus.live_dead:
+                    str = "Live & Dead Cells";
+                    break;
+                case CellLivingStatus.notCell:
+                    str = "Not cell";
+                    break;
+                case CellLivingStatus.uncertain:
+                    str = "Uncertain";
+                    break;
+                case CellLivingStatus.justCell:
+                    str = "Total";
+                    break;
+                // Both the justCell bit alone and live | dead | justCell show as "Total", so the
+                // text does not tell them apart.
+                case CellLivingStatus.live_dead_justCell :
+                    str = "Total"; 
+                    break;
+                case CellLivingStatus.live_dead_uncertain:
+                    str = "All Cells";
+                    break;
+                case CellLivingStatus.live_dead_justCell_uncertain:
+                    str = "All Cells";
+                    break;
+                default:
+                    break;
+            }
+            return str;
+        }
+ 
+    }
 }

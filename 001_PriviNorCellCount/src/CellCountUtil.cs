@@ -14,7 +14,16 @@ namespace PriviNor.CellCount
         Raws = 4,
         Csv = 8,
         Tiff = 0x10,
-        Bmp = 0x20
+        Bmp = 0x20,
+
+        // The names the program uses. JPG_Jank and JPG_Bright have no reader here.
+        NoImage = None,
+        eNotCellCounter2Image = None,
+        JPG_Cell = Jpeg,
+        ReportImage = Debug_info,
+        RAW = Raws,
+        JPG_Jank = 0x40,
+        JPG_Bright = 0x80,
     }
 
     public enum versionInfo
@@ -23,6 +32,13 @@ namespace PriviNor.CellCount
         cellCountV1 = 1,
         cellCountV2 = 2,
         cellCountV2Modified = 6,
+
+        // The names the program uses. TrypanDataInclude is the bit that V2 and V2Modified share.
+        None = none,
+        notSupport = none,
+        TrypanData = cellCountV2,
+        CCEditCountData = cellCountV2Modified,
+        TrypanDataInclude = cellCountV2,
     }
 
     public class CellCountUtil

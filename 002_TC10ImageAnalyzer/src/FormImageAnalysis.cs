@@ -356,7 +356,7 @@ namespace TC10_Image_Analyzer
                         // This keeps the bytes stripped from markPos; markPos was set by
                         // LoadJpgMeta just above.
                         meta = CellCountUtil.StripMeta(fileName, markPos);
-                        string ts = m_CellCountHeader.TimeStamp;
+                        string ts = m_CellCountHeader.DateTime;
                         m_ImageLoading = m_ImageLoading | ImageLoading.ReportImage;
                         // Two separate overlays are built. Each picture box sets its own zoom
                         // factor on its overlay, so sharing one overlay would make the views fight
@@ -713,7 +713,7 @@ namespace TC10_Image_Analyzer
 
             // The header's calibration factor is passed to GetCellConcentration as the divisor for
             // every population.
-            double concentrationDivisor = m_CellCountHeader.ImageCalbrationFactor;
+            float concentrationDivisor = m_CellCountHeader.ImageCalbrationFactor;
 
             if (binResults.ContainsKey(CellLivingStatus.BiLivingCell))
             {
