@@ -433,7 +433,9 @@ namespace TC10_Image_Analyzer {
                     m_CommonLowGate = LowGate;
                     m_CommonHighGate = HighGate;
                     m_FileInfoTable.SetCommonGates(m_CommonLowGate, m_CommonHighGate);
+                    m_ChangeUIOnly = true;
                     PopulateHistogramFileTable(m_dataGridViewFiles, m_ActiveStatus, m_FileInfoTable);
+                    m_ChangeUIOnly = false;
                     PopulateCellDataGrid(m_ActiveStatus, m_Sample_CellType_Size_Count, m_CommonLowGate, m_CommonHighGate);
                 }
             }

@@ -1078,8 +1078,9 @@ namespace TC10_Image_Analyzer
                 DirectoryInfo directoryInfo = new DirectoryInfo(Path.GetDirectoryName(outFileName));
                 // Only deny rules that include WriteData are checked; allow rules are not
                 // evaluated.
-                DirectorySecurity sec = directoryInfo.GetAccessControl();
-                AuthorizationRuleCollection collection = sec.GetAccessRules(true, true, typeof(SecurityIdentifier));
+                AuthorizationRuleCollection collection = new AuthorizationRuleCollection();
+                // Mono has no ACLs and throws PlatformNotSupportedException: there is no rule to check.
+                try { collection = directoryInfo.GetAccessControl().GetAccessRules(true, true, typeof(SecurityIdentifier)); } catch (PlatformNotSupportedException) { }
                 bool denyWriting = false;
 
                 for (int i = 0; i < collection.Count; ++i)

@@ -213,14 +213,14 @@ namespace TC10_Image_Analyzer
                             (openForm as FormCompareHistograms).ActiveCellStatus = multiHistogram.ActiveCellType;
                             (openForm as FormCompareHistograms).FileName = fileName;
                             (openForm as FormCompareHistograms).NewDatafile = false;
+                            (openForm as FormCompareHistograms).CommonLowGate = multiHistogram.CommonLowGate;
+                            (openForm as FormCompareHistograms).CommonHighGate = multiHistogram.CommonHighGate;
                             // This overload shows the histogram form when it is not yet visible,
                             // so the form may already be on screen by the Show call further down.
                             this.CompareHistogramsLoadingFiles(openForm as FormCompareHistograms,
                                 multiHistogram.CellFileList,
                                 false);
 
-                            (openForm as FormCompareHistograms).CommonLowGate = multiHistogram.CommonLowGate;
-                            (openForm as FormCompareHistograms).CommonHighGate = multiHistogram.CommonHighGate;
                             formSize = Properties.Settings.Default.HistogramAnalysisSize;
                             formPoint = Properties.Settings.Default.HistogramAnalysisLocation;
                             break;
