@@ -326,9 +326,8 @@ namespace PriviNor.CellCount
         {
             get
             {
-                TrypanGateBites bits = (TrypanGateBites)(Convert.ToInt16(block[91]));
                 // Note: the default reversed value for pre-V2 Headers must be true
-                return ((versionInfo & versionInfo.cellCountV2) != versionInfo.cellCountV2 || (bits & TrypanGateBites.trypan) == TrypanGateBites.trypan);
+                return ((versionInfo & versionInfo.cellCountV2) != versionInfo.cellCountV2 || ((TrypanGateBites)block[91] & TrypanGateBites.trypan) == TrypanGateBites.trypan);
             }
         }
 
@@ -336,9 +335,8 @@ namespace PriviNor.CellCount
         {
             get
             {
-                TrypanGateBites bits = (TrypanGateBites)(Convert.ToInt16(block[91]));
                 // Note: the default reversed value for pre-V2 Headers must be true
-                return ((versionInfo & versionInfo.cellCountV2) != versionInfo.cellCountV2 || (bits & TrypanGateBites.gateEnabled) == TrypanGateBites.gateEnabled);
+                return ((versionInfo & versionInfo.cellCountV2) != versionInfo.cellCountV2 || ((TrypanGateBites)block[91] & TrypanGateBites.gateEnabled) == TrypanGateBites.gateEnabled);
             }
         }
 
@@ -419,9 +417,10 @@ namespace PriviNor.CellCount
         }
 
         /// <summary>
-        /// Parses the DateTime text in the form "Month D, YYYY - H:MM AM". The day and year drop
-        /// their last character, which is the comma. Part 3 is skipped, and the new DateTime throws
-        /// if the month name is unknown.
+        /// Parses the DateTime text in the form "Month D, YYYY, - H:MM AM" (the fallback text has no
+        /// comma after the year). The day drops its last character, the comma, and the year any
+        /// trailing comma. Part 3 is skipped, and the new DateTime throws if the month name is
+        /// unknown.
         /// </summary>
         public System.DateTime TimeStamp
         {
@@ -483,7 +482,7 @@ namespace PriviNor.CellCount
                             iDay = int.Parse(parseCollection[1].Remove(parseCollection[1].Length - 1));
                             break;
                         case 2:
-                            iYear = int.Parse(parseCollection[2].Remove(parseCollection[2].Length - 1));
+                            iYear = int.Parse(parseCollection[2].TrimEnd(','));
                             break;
                         case 4:
                             string[] timeCollection = parseCollection[4].Split(':');
