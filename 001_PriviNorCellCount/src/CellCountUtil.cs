@@ -375,7 +375,7 @@ namespace PriviNor.CellCount
                 Rectangle r = cco.BoundaryRect;
                 b = ConvertToBytes(r.Width);
                 b.CopyTo(cr.Block, 6);
-                b = ConvertToBytes(cco.BoundaryRect.Height);
+                b = ConvertToBytes(cco.CellSize);
                 b.CopyTo(cr.Block, 8);
             }
             return cellRecordList;
