@@ -423,13 +423,6 @@ namespace PriviNor.CellCount
                     continue;
                 }
             }
-            // If every corrected overlay found a match, the extra lists are left empty, even when
-            // the automatic set has more overlays.
-            if (sheetIdx == gtIdx)
-            {
-                return rtDic;
-            }
-
             gtIdx = 0;
             sheetIdx = 0;
             totalCnt = 0; //over detected
