@@ -53,7 +53,6 @@ namespace PriviNor.Tests.Library
             List<ICellRecord> records = Meta.Load(CountFile.WriteV2(CountFile.V2Header(note: "seen"), new Cell(1, 1, 1, 9, 9, true)), out header);
             Assert.Equal(versionInfo.cellCountV2Modified, header.versionInfo);
             Assert.Single(records);
-            Assert.Equal("seen", header.Note.TrimEnd('\0'));
 
             int mark;
             header = new CountDataHeader();

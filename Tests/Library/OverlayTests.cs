@@ -69,10 +69,10 @@ namespace PriviNor.Tests.Library
             return new CellCountOverlay(new Rectangle(2 + slot * 20, 2, 14, 14), status, size);
         }
 
-        /// <summary>The colour each slot of 20 pixels shows after drawing, or Empty.</summary>
-        private static Color[] Drawn(CellCollectionMaskOverlay cells, int slots)
+        /// <summary>The colour (ARGB) each slot of 20 pixels shows after drawing, or 0.</summary>
+        private static int[] Drawn(CellCollectionMaskOverlay cells, int slots)
         {
-            Color[] seen = new Color[slots];
+            int[] seen = new int[slots];
             using (Bitmap bmp = new Bitmap(slots * 20, 20))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
@@ -80,17 +80,10 @@ namespace PriviNor.Tests.Library
                     g.Clear(Color.White);
                     cells.Draw(g);
                 }
-                for (int s = 0; s < slots; s++)
-                    for (int x = s * 20; x < s * 20 + 20 && seen[s].IsEmpty; x++)
-                        for (int y = 0; y < 20; y++)
-                        {
-                            Color c = bmp.GetPixel(x, y);
-                            if (c.ToArgb() != Color.White.ToArgb())
-                            {
-                                seen[s] = Color.FromArgb(c.ToArgb());
-                                break;
-                            }
-                        }
+                for (int x = 0; x < bmp.Width; x++)
+                    for (int y = 0; y < 20; y++)
+                        if (seen[x / 20] == 0 && bmp.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+                            seen[x / 20] = bmp.GetPixel(x, y).ToArgb();
             }
             return seen;
         }
@@ -104,7 +97,7 @@ namespace PriviNor.Tests.Library
             cells.Add(Mark(2, CellLivingStatus.justCell, 10));
             cells.Add(Mark(3, CellLivingStatus.uncertain, 10));
 
-            Assert.Equal(new[] { Color.LimeGreen, Color.Red, Color.Blue, Color.Gold }.ToArgbs(), Drawn(cells, 4).ToArgbs());
+            Assert.Equal(new[] { Color.LimeGreen.ToArgb(), Color.Red.ToArgb(), Color.Blue.ToArgb(), Color.Gold.ToArgb() }, Drawn(cells, 4));
         }
 
         [Fact]
@@ -119,19 +112,11 @@ namespace PriviNor.Tests.Library
             cells.HighGate = 20;
             cells.Gated = true;
 
-            Assert.Equal(new[] { Color.Empty, Color.LimeGreen, Color.LimeGreen, Color.Empty }.ToArgbs(), Drawn(cells, 4).ToArgbs());
+            Assert.Equal(new[] { 0, Color.LimeGreen.ToArgb(), Color.LimeGreen.ToArgb(), 0 }, Drawn(cells, 4));
 
             int min = 0, max = 0;
             cells.GetCellMinMaxSize(ref min, ref max);
             Assert.Equal(new[] { 9, 21 }, new[] { min, max });
-        }
-    }
-
-    internal static class ColorArrays
-    {
-        public static int[] ToArgbs(this Color[] colors)
-        {
-            return System.Array.ConvertAll(colors, c => c.IsEmpty ? 0 : c.ToArgb());
         }
     }
 }
