@@ -7,10 +7,8 @@ using System.Windows.Forms;
 using ZedGraph;
 using System.ComponentModel;
 using PriviNor.Common;
-using PriviNor.BioscienceSource.Instrumentation;
 using PriviNor.Mathematics;
 using PriviNor.CustomControls.ThirdParty;
-using TC10_Image_Analyzer.BoundingBox;
 #endregion
 
 
@@ -200,7 +198,7 @@ namespace TC10_Image_Analyzer
         /// Used to adjust the menu items, cause we dont
         /// want to show the entire menu every time
         /// </summary>
-        private void Graph_ContextMenuBuilder(ZedGraphControl sender, ContextMenuStrip menuStrip, Point mousePt)
+        private void Graph_ContextMenuBuilder(ZedGraphControl sender, ContextMenuStrip menuStrip, Point mousePt, ZedGraphControl.ContextMenuObjectState objState)
         {
             if (!sender.IsShowContextMenu) return;
 
@@ -657,8 +655,8 @@ namespace TC10_Image_Analyzer
                 PointF pGraphLeft = new PointF(m_DragBoxRectStartPoint.X, m_DragBoxRectStartPoint.Y);
                 PointF pGraphRight = new PointF(m_DragBoxRectEndPoint.X, m_DragBoxRectEndPoint.Y);
                 double dLDataX, dLDataY, dRDataX, dRDataY, dTemp;
-                m_Pane.ReverseTransform(pGraphLeft, out dLDataX, out dLDataY, out dTemp);
-                m_Pane.ReverseTransform(pGraphRight, out dRDataX, out dRDataY, out dTemp);
+                m_Pane.ReverseTransform(pGraphLeft, out dLDataX, out dLDataY);
+                m_Pane.ReverseTransform(pGraphRight, out dRDataX, out dRDataY);
 
                 double minX = Math.Min(dLDataX, dRDataX);
                 double maxX = Math.Max(dLDataX, dRDataX);

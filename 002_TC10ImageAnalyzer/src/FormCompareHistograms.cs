@@ -1165,7 +1165,7 @@ namespace TC10_Image_Analyzer {
                 m_ReportChartImage = null;
             }
 
-            m_ReportChartImage = draggableBoxChart.GetChartImage(sizeChart, 300.0F);
+            m_ReportChartImage = draggableBoxChart.GetReportData(sizeChart, 300.0F);
 
             TC10_Image_Analyzer.Report.ComparativeReportData reportData = null;
 

@@ -11,7 +11,7 @@ using PriviNor.CellCount;
 using PriviNor.OverlayControls;
 using PriviNor.Common;
 
-using PriviNor.CustomControls.ThirdParty.PriviNorMaximizeGraph;
+using static PriviNor.CustomControls.ThirdParty.PriviNorMaximizeGraph;
 
 using TC10_Image_Analyzer.Report;
 using System.Drawing.Imaging;
@@ -1039,7 +1039,7 @@ namespace TC10_Image_Analyzer
             }
             Size size = new Size(6, 4);
 
-            m_ReportChartImage = draggableBoxChart.GetChartImage(size, 300);
+            m_ReportChartImage = draggableBoxChart.GetReportData(size, 300);
 
             ImageReportData imageData = null;
 

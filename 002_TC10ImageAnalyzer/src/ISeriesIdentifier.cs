@@ -1,0 +1,9 @@
+namespace TC10_Image_Analyzer
+{
+    /// <summary>
+    /// Marks an identifier of a chart element (see ChartElementId).
+    /// </summary>
+    public interface ISeriesIdentifier
+    {
+    }
+}
