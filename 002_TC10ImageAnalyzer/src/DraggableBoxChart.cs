@@ -7,8 +7,10 @@ using System.Windows.Forms;
 using ZedGraph;
 using System.ComponentModel;
 using PriviNor.Common;
+using PriviNor.BioscienceSource.Instrumentation;
 using PriviNor.Mathematics;
 using PriviNor.CustomControls.ThirdParty;
+using TC10_Image_Analyzer.BoundingBox;
 #endregion
 
 

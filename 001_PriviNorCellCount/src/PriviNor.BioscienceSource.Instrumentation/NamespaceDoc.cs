@@ -1,0 +1,10 @@
+namespace PriviNor.BioscienceSource.Instrumentation
+{
+    /// <summary>
+    /// DraggableBoxChart imports this namespace but uses nothing from it. A namespace reaches the
+    /// program only through a type in it, so this class is here to keep the namespace.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
