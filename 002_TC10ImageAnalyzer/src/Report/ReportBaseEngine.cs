@@ -742,6 +742,7 @@ namespace TC10_Image_Analyzer.Report
         {
             foreach (FormattedTextArea textArea in formattedTextArea)
             {
+                textArea.Y = y;
                 AddPageElement(document, ref page, textArea, false, ref x, ref y);
             }            
         }
