@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using TC10_Image_Analyzer;
 using Xunit;
 
 // The window tests share one X display and WinForms state: run them one at a time.
@@ -40,6 +42,37 @@ namespace PriviNor.Tests
                 Pump();
             }
             return shown;
+        }
+
+        /// <summary>The main window as Program starts it (no command-line files), shown.</summary>
+        public static MDIParent NewMain()
+        {
+            MDIParent main = new MDIParent { Args = new string[0] };
+            main.Show();
+            Pump();
+            return main;
+        }
+
+        /// <summary>
+        /// Opens a file as the main window does (File > Open, Recent Files, the command line)
+        /// and returns the newest document window of type T, or null.
+        /// </summary>
+        public static T Open<T>(MDIParent main, string fileName) where T : Form
+        {
+            int count = 0, offset = 0;
+            Point start = new Point(100, 100);
+            Answer(DialogResult.OK, () => main.SelectFileLoad(fileName, ref count, ref offset, ref start));
+            return Application.OpenForms.OfType<T>().LastOrDefault();
+        }
+
+        /// <summary>Closes the main window and every document window without prompts.</summary>
+        public static void CloseAll(MDIParent main)
+        {
+            foreach (ISavableDocument doc in Application.OpenForms.OfType<ISavableDocument>().ToList())
+                doc.AppClosing = true;
+            Answer(DialogResult.No, () => main.Close());
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                form.Dispose();
         }
 
         /// <summary>Lets pending window messages (paint, layout, timers) run.</summary>
