@@ -337,6 +337,7 @@ namespace TC10_Image_Analyzer {
             this.m_dataGridViewFiles.CellFormatting += new System.Windows.Forms.DataGridViewCellFormattingEventHandler(this.m_dataGridViewFiles_CellFormatting);
             this.m_dataGridViewFiles.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.m_dataGridViewFiles_CellValueChanged);
             this.m_dataGridViewFiles.CurrentCellDirtyStateChanged += new System.EventHandler(this.m_dataGridViewFiles_CurrentCellDirtyStateChanged);
+            this.m_dataGridViewFiles.CellContentClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.m_dataGridViewFiles_CurrentCellDirtyStateChanged);
             // 
             // ColumnSelect
             // 

@@ -840,7 +840,8 @@ namespace TC10_Image_Analyzer {
             }
 
             // Committing at once makes a checkbox click raise CellValueChanged now rather than
-            // when the cell loses focus. That handler sets the flags processed below.
+            // when the cell loses focus. That handler sets the flags processed below. Mono never
+            // raises CurrentCellDirtyStateChanged, so CellContentClick also runs this handler.
             m_dataGridViewFiles.CommitEdit(DataGridViewDataErrorContexts.Commit);
             if (m_referenceChanged) {
                 RefreshReferenceChanged(m_FileInfoTable);
