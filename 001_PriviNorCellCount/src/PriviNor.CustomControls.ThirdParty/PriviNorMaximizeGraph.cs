@@ -63,6 +63,8 @@ namespace PriviNor.CustomControls.ThirdParty
             MouseMoveEvent += SafeMouseMoveEvent;
             MouseUpEvent += SafeMouseUpEvent;
             ContextMenuBuilder += BuildCustomContextMenu;
+            // Save Image As starts on PNG: ZedGraph's default, EMF, fails under Mono's GDI+.
+            SaveFileDialog.FilterIndex = 2;
         }
 
         #region Properties
@@ -516,14 +518,15 @@ namespace PriviNor.CustomControls.ThirdParty
         }
 
         /// <summary>
-        /// Replaces ZedGraph's items with the custom ones when ShowCustomMenuItems is set. Only
-        /// ToolStripMenuItems are added, since handlers after this one cast every item to that type.
+        /// Adds the custom items after ZedGraph's own when ShowCustomMenuItems is set; ResetOnly
+        /// replaces ZedGraph's items. Only ToolStripMenuItems are added, since handlers after this
+        /// one cast every item to that type.
         /// </summary>
         private void BuildCustomContextMenu(ZedGraphControl sender, ContextMenuStrip menuStrip, Point mousePt, ContextMenuObjectState objState)
         {
             OnContextMenuOpening();
             if (!IsShowContextMenu || !ShowCustomMenuItems) return;
-            menuStrip.Items.Clear();
+            if (CustomContextMenuStyle == CustomContextMenuStyles.ResetOnly) menuStrip.Items.Clear();
             if (CustomContextMenuStyle == CustomContextMenuStyles.ContextMenu)
             {
                 AddMenuItem(menuStrip, "Copy Image", "copy_image", delegate { Copy(false); });
