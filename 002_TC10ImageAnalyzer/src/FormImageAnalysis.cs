@@ -368,6 +368,7 @@ namespace TC10_Image_Analyzer
                         // outlines land at the wrong scale.
                         m_MaskOverlay.ZoomFactor = m_pictureBox.ZoomFactor;
                         m_pictureBox.MaskOverlay = m_MaskOverlay;
+                        AddContextMeneItems();
 
                         m_ImageOverlayPictureBox.MaskOverlay = m_HistogramMaskOverlay;
                         m_HistogramMaskOverlay.ZoomFactor = m_ImageOverlayPictureBox.ZoomFactor;
@@ -783,6 +784,27 @@ namespace TC10_Image_Analyzer
 
         private void ContextMenuItem_Click(object sender, EventArgs e)
         {
+            // An added cell is a square of the gates' middle size, centred where the menu was
+            // opened, so the gates show and count it.
+            int size = (m_LowGate + m_HighGate) / 2;
+            Rectangle cellRect = new Rectangle(m_mouseDownPoint.X - size / 2, m_mouseDownPoint.Y - size / 2, size, size);
+            List<IMaskOverlay> cells = (m_MaskOverlay as CellCollectionMaskOverlay).MaskOverlayList;
+            switch ((CellActions)((ToolStripItem)sender).Tag)
+            {
+                case CellActions.Add_Live: addCell(cellRect, CellLivingStatus.LiveCell, CellLivingStatus.None); break;
+                case CellActions.Add_Dead: addCell(cellRect, CellLivingStatus.DeadCell, CellLivingStatus.None); break;
+                case CellActions.ChangeToLive: changeCell(m_mouseDownPoint, CellLivingStatus.LiveCell, CellLivingStatus.DeadCell); break;
+                case CellActions.ChangeToDead: changeCell(m_mouseDownPoint, CellLivingStatus.DeadCell, CellLivingStatus.LiveCell); break;
+                case CellActions.Delete: cells.Remove(cells.Find(cell => cell.Contains(m_mouseDownPoint))); m_pictureBox.UpdateViewPort(); break;
+            }
+            // The counts are rebuilt from the edited overlay as the load builds them.
+            m_MaxCount = 0;
+            m_SizeBin.Clear();
+            m_DataBin = SolranexUIUtil.CalculateDataBin(m_MaskOverlay as CellCollectionMaskOverlay, ref m_MaxCount, m_SizeBin);
+            SolranexUIUtil.PopulateDataGrid(m_dataGridViewCellData, m_DataBin, m_SizeBin, m_LowGate, m_HighGate, m_CellCountHeader.TrypanFlag);
+            DataGridColoring();
+            DisplayChart(m_ActiveStatus);
+            m_ImageInfoTextBox.Lines = OutputImageinfo().ToArray();
         }
 
         public void DisplayChart(CellLivingStatus status)
@@ -1335,7 +1357,7 @@ namespace TC10_Image_Analyzer
 
         public void MouseDownHandler(MouseEventArgs e)
         {
-            m_mouseDownPoint = new Point(e.X, e.Y);
+            m_mouseDownPoint = m_pictureBox.ViewToPhysical(new Point(e.X, e.Y));
         }
 
         private void m_pictureBox_MouseDown(object sender, MouseEventArgs e)
