@@ -356,7 +356,8 @@ namespace PriviNor.CellCount
                 // The cast throws InvalidCastException if the list contains an overlay that is not
                 // a CellCountOverlay.
                 CellCountOverlay cco = (CellCountOverlay)cellOverlays.MaskOverlayList[i];
-                CellRecord2 cr = new CellRecord2();
+                // A cell of a count without trypan (justCell) reads back as justCell, not dead.
+                CellRecord2 cr = new CellRecord2(cco.Status != CellLivingStatus.justCell);
                 Rectangle rect = cr.GetRectagle();
 
                 cellRecordList.Add(cr);

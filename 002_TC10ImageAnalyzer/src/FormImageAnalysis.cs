@@ -797,6 +797,13 @@ namespace TC10_Image_Analyzer
                 case CellActions.ChangeToDead: changeCell(m_mouseDownPoint, CellLivingStatus.DeadCell, CellLivingStatus.LiveCell); break;
                 case CellActions.Delete: cells.Remove(cells.Find(cell => cell.Contains(m_mouseDownPoint))); m_pictureBox.UpdateViewPort(); break;
             }
+            // The records, which the menu, the overview and Save read, follow the edited overlay.
+            m_RecordList = CellCountUtil.CellOverlayCellRecordConversion(m_MaskOverlay as CellCollectionMaskOverlay);
+            m_HistogramMaskOverlay = CellCountUtil.CellRecordMaskOverlayConversion(m_RecordList, m_LowGate, m_HighGate, m_pictureBox.Image.Size);
+            (m_HistogramMaskOverlay as CellCollectionMaskOverlay).Gated = (m_MaskOverlay as CellCollectionMaskOverlay).Gated;
+            m_ImageOverlayPictureBox.MaskOverlay = m_HistogramMaskOverlay;
+            m_HistogramMaskOverlay.ZoomFactor = m_ImageOverlayPictureBox.ZoomFactor;
+            m_IsDataDirty = true;
             // The counts are rebuilt from the edited overlay as the load builds them.
             m_MaxCount = 0;
             m_SizeBin.Clear();

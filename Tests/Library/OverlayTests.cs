@@ -12,12 +12,12 @@ namespace PriviNor.Tests.Library
         private static readonly Size Image = new Size(640, 480);
 
         /// <summary>A live cell, a dead cell and an object that is no cell (status bits 10).</summary>
-        private static List<ICellRecord> Records()
+        private static List<ICellRecord> Records(bool trypan = true)
         {
             byte[] notCell = CountFile.V2Record(new Cell(3, 300, 300, 20, 18, false));
             notCell[1] |= 0x80;
             CountDataHeader header;
-            return Meta.Load(CountFile.Write(CountFile.V2Header(),
+            return Meta.Load(CountFile.Write(CountFile.V2Header(trypan: trypan),
                 CountFile.V2Record(new Cell(1, 100, 120, 12, 10, true)),
                 CountFile.V2Record(new Cell(2, 200, 50, 8, 7, false)), notCell), out header);
         }
@@ -49,18 +49,22 @@ namespace PriviNor.Tests.Library
         }
 
         [Fact]
-        public void CellOverlayCellRecordConversion_GivesRecordsBack()
+        public void CellOverlayCellRecordConversion_GivesRecordsBack_WithAndWithoutTrypan()
         {
-            List<ICellRecord> records = Records();
-
-            List<ICellRecord> back = CellCountUtil.CellOverlayCellRecordConversion(CellCountUtil.CellRecordCellOverlayConversion(records, Image, 1f));
-
-            Assert.Equal(2, back.Count);
-            for (int i = 0; i < 2; i++)
+            foreach (bool trypan in new[] { true, false })
             {
-                Assert.Equal(records[i].GetRectagle(), back[i].GetRectagle());
-                Assert.Equal(records[i].Status, back[i].Status);
-                Assert.Equal(records[i].CellSize(), back[i].CellSize());
+                List<ICellRecord> records = Records(trypan);
+
+                List<ICellRecord> back = CellCountUtil.CellOverlayCellRecordConversion(CellCountUtil.CellRecordCellOverlayConversion(records, Image, 1f));
+
+                Assert.Equal(2, back.Count);
+                Assert.Equal(trypan ? CellLivingStatus.dead : CellLivingStatus.justCell, back[1].Status);
+                for (int i = 0; i < 2; i++)
+                {
+                    Assert.Equal(records[i].GetRectagle(), back[i].GetRectagle());
+                    Assert.Equal(records[i].Status, back[i].Status);
+                    Assert.Equal(records[i].CellSize(), back[i].CellSize());
+                }
             }
         }
 

@@ -9,6 +9,7 @@ using System.Text;
 using System.Windows.Forms;
 using PriviNor.CellCount;
 using PriviNor.CustomControls.ThirdParty;
+using PriviNor.Masks;
 using PriviNor.OverlayControls;
 using TC10_Image_Analyzer;
 using Xunit;
@@ -296,9 +297,11 @@ namespace PriviNor.Tests.Program
         }
 
         [Fact]
-        public void CellMenu_MarksRemovesAndAddsCellsWhereOpened_AndRecounts()
+        public void CellMenu_MarksRemovesAndAddsCellsWhereOpened_AndRecounts_SaveKeepsTheEdits()
         {
-            Run(Write(), w =>
+            string file = Write(), copy = Path.Combine(Path.GetDirectoryName(file), "edited.jpg");
+            List<string[]> shown = null;
+            Run(file, w =>
             {
                 ToolStripItem[] items = Box(w).ContextMenuStrip.Items.Cast<ToolStripItem>().ToArray();
                 Func<string, ToolStripItem> item = text => items.Single(i => i.Text.StartsWith(text));
@@ -307,6 +310,9 @@ namespace PriviNor.Tests.Program
                 Assert.Equal(new[] { "Mark as Dead  Cell", "Remove Cell" }, items.Where(i => i.Available).Select(i => i.Text));
                 item("Mark as Dead").PerformClick();
                 Assert.Equal(new[] { "Total", "5", "2", "3" }, Table(w).Last());
+                Assert.True(w.IsDirty);
+                OpenMenu(w, 4, 4);
+                Assert.Equal(new[] { "Mark as Live Cell", "Remove Cell" }, items.Where(i => i.Available).Select(i => i.Text));
 
                 OpenMenu(w, 13, 4);  // the dead cell of size 12
                 item("Remove").PerformClick();
@@ -320,7 +326,12 @@ namespace PriviNor.Tests.Program
                 Assert.Equal(new[] { "Total", "5", "3", "2" }, Table(w).Last());
                 Assert.Contains("Live Cells: 1.5E+04 cells/mL", Info(w));
                 Assert.True(((CellCountOverlay)((CellCollectionMaskOverlay)Box(w).MaskOverlay).MaskOverlayList.Last()).Contains(new Point(26, 18)));
+                List<IMaskOverlay> overview = ((CellCollectionMaskOverlay)Get<ZoomableOverlayPictureBox>(w, "m_ImageOverlayPictureBox").MaskOverlay).MaskOverlayList;
+                Assert.True(overview.Count == 5 && overview.Last().Contains(new Point(26, 18)));
+                shown = Table(w);
+                Assert.Empty(Dialog(copy, Get<ToolStripButton>(w, "SaveAsToolStripButton").PerformClick));
             });
+            Run(copy, w => Assert.Equal(shown, Table(w)));
         }
 
         /// <summary>A count file of Cells on a 320x240 image, in a folder of its own (file dialogs list it).</summary>
