@@ -316,6 +316,7 @@ namespace TC10_Image_Analyzer
                             else
                             {
                                 dataBin[key2][sizeRecordChecked] = 1;
+                                maxCount = Math.Max(maxCount, 1);
                             }
                             // Live and dead records are also added to the total bin; total records
                             // already went there above.

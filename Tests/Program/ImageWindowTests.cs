@@ -49,6 +49,8 @@ namespace PriviNor.Tests.Program
                 Assert.Equal(new[] { "Total", "3", "2", "1" }, Table(w).Last());
                 Assert.True(((CellCollectionMaskOverlay)Box(w).MaskOverlay).Gated);
             });
+            // Each size holds one cell: the chart still scales to that one cell.
+            Run(Write(cells: Cells.Where(c => c.Number != 5).ToArray()), w => Assert.True(Chart(w).MaxYAxis > 0));
         }
 
         [Fact]
@@ -335,12 +337,12 @@ namespace PriviNor.Tests.Program
         }
 
         /// <summary>A count file of Cells on a 320x240 image, in a folder of its own (file dialogs list it).</summary>
-        private static string Write(byte[] header = null)
+        private static string Write(byte[] header = null, CountFile.Cell[] cells = null)
         {
             string path = Path.Combine(Path.GetTempPath(), "PriviNorTests", Guid.NewGuid().ToString("N"), "count.jpg");
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             using (FileStream fs = File.Create(path))
-                foreach (byte[] part in new[] { CountFile.Jpeg(320, 240), header ?? CountFile.V2Header() }.Concat(Cells.Select(CountFile.V2Record)))
+                foreach (byte[] part in new[] { CountFile.Jpeg(320, 240), header ?? CountFile.V2Header() }.Concat((cells ?? Cells).Select(CountFile.V2Record)))
                     fs.Write(part, 0, part.Length);
             return path;
         }
