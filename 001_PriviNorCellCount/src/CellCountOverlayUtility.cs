@@ -371,7 +371,9 @@ namespace PriviNor.CellCount
                 foreach (IMaskOverlay mask in current.MaskOverlayList)
                 {
                     CellCountOverlay maskoverlay = mask as CellCountOverlay;
-                    if ((gtOverlay.CompareTo(maskoverlay) == 0) || (gtOverlay.Contains(new System.Drawing.Point((int)maskoverlay.Center.X, (int)maskoverlay.Center.Y))))
+                    // An automatic overlay already paired with an earlier corrected overlay is not
+                    // paired again.
+                    if (!matchedList.Contains(mask) && ((gtOverlay.CompareTo(maskoverlay) == 0) || (gtOverlay.Contains(new System.Drawing.Point((int)maskoverlay.Center.X, (int)maskoverlay.Center.Y)))))
                     {
                         //there is the mask ovelay correspond to gt overlay
                         if (gtOverlay.Status == maskoverlay.Status)

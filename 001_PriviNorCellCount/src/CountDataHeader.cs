@@ -176,8 +176,7 @@ namespace PriviNor.CellCount
         }
 
         /// <summary>
-        /// V2 reads byte 74. Every other supported version, including V2Modified, falls through to
-        /// byte 34.
+        /// V2 and V2Modified read byte 74; V1 reads byte 34.
         /// </summary>
         public int StartingFocusPositon
         {
@@ -186,7 +185,7 @@ namespace PriviNor.CellCount
                 if (Block == null || Block.Length < HeaderSize || this.versionInfo == CellCount.versionInfo.notSupport)
                     return 0;
 
-                if (this.versionInfo == CellCount.versionInfo.cellCountV2)
+                if ((this.versionInfo & CellCount.versionInfo.cellCountV2) == CellCount.versionInfo.cellCountV2)
                     return Block[74];
                 else
                     return Block[34];
@@ -305,10 +304,12 @@ namespace PriviNor.CellCount
                 sampleName = sampleName.Trim(new char[] { '\r' });
                 return sampleName;
             }
-            // The setter does not check the version or the block length. On a V1 block or a null
-            // block the write goes out of range.
+            // Like the getter, the setter skips V1 and a missing or short block.
             set
             {
+                if (Block == null || Block.Length < HeaderSize || this.versionInfo == CellCount.versionInfo.cellCountV1)
+                    return;
+
                 string tmpSampleName = value;
                 if (tmpSampleName.Length > 8)
                     tmpSampleName = tmpSampleName.Substring(0, 8);
@@ -374,12 +375,12 @@ namespace PriviNor.CellCount
                 return string.Empty;
             }
 
-            // Only V2 is skipped. Any other version writes bytes 130-257, so the block must
-            // already be at least 258 bytes long.
+            // Like the getter, the setter skips V1, V2 and a missing or short block; it writes
+            // bytes 130-257.
             set
             {
                 string noteString = value;
-                if (this.versionInfo == CellCount.versionInfo.cellCountV2)
+                if (Block == null || Block.Length < HeaderSize || this.versionInfo == CellCount.versionInfo.cellCountV1 || this.versionInfo == CellCount.versionInfo.cellCountV2)
                     return;
                 else if (noteString.Length > c_ModifiedNoteSize)
                 {
@@ -420,12 +421,15 @@ namespace PriviNor.CellCount
         /// Parses the DateTime text in the form "Month D, YYYY, - H:MM AM" (the fallback text has no
         /// comma after the year). The day drops its last character, the comma, and the year any
         /// trailing comma. Part 3 is skipped, and the new DateTime throws if the month name is
-        /// unknown.
+        /// unknown. A header without date text (V1) gives DateTime.MinValue.
         /// </summary>
         public System.DateTime TimeStamp
         {
             get
             {
+                if (DateTime.Length == 0)
+                    return System.DateTime.MinValue;
+
                 string[] parseCollection = DateTime.Split(' ');
                 int iYear = 0;
                 int iMonth = 0;

@@ -104,6 +104,7 @@ namespace PriviNor.Tests.Library
             CountDataHeader edited = new CountDataHeader(versionInfo.cellCountV2Modified);
             header.Block.CopyTo(edited.Block, 0);
             edited.Block[15] = 0x21;
+            Assert.Equal(header.StartingFocusPositon, edited.StartingFocusPositon);
             edited.SampleName = "EDITED";
             edited.Note = "recounted";
             byte[] data = CellCountUtil.SerializeCellRecord(records, edited);
@@ -160,6 +161,10 @@ namespace PriviNor.Tests.Library
             Assert.Equal("N/A", header.firmwareRevision);
             Assert.True(header.TrypanFlag);
             Assert.True(header.GateEnabled);
+            Assert.Equal(System.DateTime.MinValue, header.TimeStamp);
+            header.SampleName = "NEW";
+            header.Note = "note";
+            Assert.Equal(string.Empty, header.SampleName + header.Note);
             Assert.Equal(new[] { CellLivingStatus.live, CellLivingStatus.dead, CellLivingStatus.live, CellLivingStatus.dead, CellLivingStatus.notCell, CellLivingStatus.notCell },
                 records.ConvertAll(r => r.Status).ToArray());
             Assert.Equal(new Rectangle(10, 20, 5, 6), records[0].GetRectagle());

@@ -84,5 +84,17 @@ namespace PriviNor.Tests.Library
 
             Assert.Equal(new IMaskOverlay[] { extra }, result[CompileResults.extraDead]);
         }
+
+        [Fact]
+        public void Compile_PairsEachAutomaticCellOnce()
+        {
+            CellCountOverlay first = Mark(10, CellLivingStatus.live), second = Mark(14, CellLivingStatus.live);
+
+            Dictionary<CompileResults, List<IMaskOverlay>> result = m_Utility.CompileCellCountLists(
+                Marks(first, second), Marks(Mark(12, CellLivingStatus.live)));
+
+            Assert.Equal(new IMaskOverlay[] { first }, result[CompileResults.matchedLive]);
+            Assert.Equal(new IMaskOverlay[] { second }, result[CompileResults.missedLive]);
+        }
     }
 }
