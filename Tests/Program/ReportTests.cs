@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using ceTe.DynamicPDF.PageElements;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Content;
 using PdfSharp.Pdf.Content.Objects;
@@ -107,6 +108,56 @@ namespace PriviNor.Tests.Program
             Assert.Contains(" row59 n59 ", pages[1]);
             for (int i = 0; i < 60; i++)
                 Assert.Single(pages, page => page.Contains(" row" + i + " n" + i + " "));
+        }
+
+        [Fact]
+        public void CreateReport_LongNotesContinueAboveTheFooter()
+        {
+            // 48 lines fit on the first page; the other 60 (690 pt) are taller than a page's usable
+            // height (649 pt) but not than it plus the header (71 pt), so they need two more pages.
+            string notes = string.Join("\n", Enumerable.Range(0, 108).Select(i => "note" + i));
+            foreach (bool plainText in new[] { false, true })
+            {
+                ImageReportData data = new ImageReportData("Title", "Subtitle", null, "file.jpg", "SAMPLE", "SN1",
+                    DateTime.Now, notes, new List<string>(), "", null, "", null, new List<List<string>>());
+                data.CellImage = null;
+                data.HistogramChart = null;
+                data.CellSizeCountTable = null;
+                ReachEngine engine = new ReachEngine { PlainNotes = plainText };
+                string pdfFile = CountFile.NewPath(".pdf");
+
+                engine.CreateReport(data, pdfFile, true);
+
+                int images;
+                List<string> pages = ReadPdf(pdfFile, out images);
+                Assert.InRange(engine.Bottom, 0f, engine.StartY + engine.CurrentPageHeight);
+                for (int i = 0; i < 108; i++)
+                    Assert.Single(pages, page => page.Contains(" note" + i + " "));
+            }
+        }
+
+        /// <summary>
+        /// The image report engine, noting how far down a page its sections reach; with PlainNotes
+        /// the notes are laid out as a plain text area.
+        /// </summary>
+        private class ReachEngine : ImageReportEngine
+        {
+            public bool PlainNotes;
+            public float Bottom;
+
+            protected override void AddContent(ceTe.DynamicPDF.Document doc, IReportElement reportElement, float x, ref float y)
+            {
+                if (PlainNotes && (ImageReportData.ReportSections)reportElement.ReportSectionEnum == ImageReportData.ReportSections.Notes)
+                {
+                    ceTe.DynamicPDF.Page page = doc.Pages[doc.Pages.Count - 1];
+                    TextArea text = new TextArea((string)reportElement.Data, x, y, CurrentPageWidth, 0, ceTe.DynamicPDF.Font.TimesRoman) { FontSize = 10 };
+                    text.Height = text.GetRequiredHeight();
+                    AddPageElement(doc, ref page, text, ref x, ref y);
+                }
+                else
+                    base.AddContent(doc, reportElement, x, ref y);
+                Bottom = Math.Max(Bottom, y);
+            }
         }
 
         private static ToolStripItem ReportButton(Form window)

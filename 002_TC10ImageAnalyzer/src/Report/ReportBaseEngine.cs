@@ -722,10 +722,9 @@ namespace TC10_Image_Analyzer.Report
                     // once a fragment's text fits within its height.
                     textArea = textArea.GetOverflowTextArea();                    
                     overflowHeight = textArea.GetRequiredHeight();
-                    // The comparison adds y (StartY) to the available height, so a fragment a
-                    // little taller than CurrentPageHeight can keep its full required height and
-                    // reach past the usable area.
-                    textArea.Height = overflowHeight <= (y + CurrentPageHeight) ? overflowHeight : CurrentPageHeight;
+                    // A fragment taller than CurrentPageHeight is cut to it, so it ends at the
+                    // bottom of the usable area and the rest goes on to the next page.
+                    textArea.Height = overflowHeight <= CurrentPageHeight ? overflowHeight : CurrentPageHeight;
                     textArea.Y = y;
                     page.Elements.Add(textArea);
                     y = y + textArea.Height;
@@ -785,9 +784,9 @@ namespace TC10_Image_Analyzer.Report
                     y = StartY;
                     formattedTextArea = formattedTextArea.GetOverflowFormattedTextArea();
                     overflowHeight = formattedTextArea.GetRequiredHeight();
-                    // As with TextArea, StartY is added to the available height in this test, so
-                    // the fragment height can exceed CurrentPageHeight.
-                    formattedTextArea.Height = overflowHeight <= (y + CurrentPageHeight) ? overflowHeight : CurrentPageHeight;
+                    // As with TextArea, a fragment taller than CurrentPageHeight is cut to it, so it
+                    // ends at the bottom of the usable area.
+                    formattedTextArea.Height = overflowHeight <= CurrentPageHeight ? overflowHeight : CurrentPageHeight;
                     formattedTextArea.Y = y;
                     page.Elements.Add(formattedTextArea);
                     y = y + formattedTextArea.Height;
