@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using ceTe.DynamicPDF.PageElements;
@@ -134,6 +135,17 @@ namespace PriviNor.Tests.Program
                 for (int i = 0; i < 108; i++)
                     Assert.Single(pages, page => page.Contains(" note" + i + " "));
             }
+        }
+
+        [Fact]
+        public void SectionClear_DropsItsDisposedImage()
+        {
+            ReportSectionElement section = new ReportSectionElement(ImageReportData.ReportSections.CellImage, true, "Cell Image", null);
+            section.SetData(new System.Drawing.Bitmap(4, 4));
+
+            typeof(ReportSectionElement).GetMethod("Clear", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(section, null);
+
+            Assert.Null(section.DataAsImage);
         }
 
         /// <summary>

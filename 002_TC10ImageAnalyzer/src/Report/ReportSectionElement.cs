@@ -243,14 +243,15 @@ namespace TC10_Image_Analyzer.Report
         }
 
         /// <summary>
-        /// An image is disposed but the reference stays in m_Data, so DataAsImage will later return
-        /// a disposed image. Other data is set to null.
+        /// An image is disposed first; then, as with other data, m_Data is set to null, so
+        /// DataAsImage never returns the disposed image.
         /// </summary>
         internal void Clear()
         {
             if (m_Data is Image)
             {
                 ((Image)m_Data).Dispose();
+                m_Data = null;
             }
             else
             {
