@@ -325,9 +325,10 @@ namespace TC10_Image_Analyzer.Report
             if (commonReportData.CompanyLogo != null && commonReportData.CompanyLogo.ShowInReport)
             {
                 // The logo is copied into a new Bitmap before being handed to the PDF image
-                // element.
+                // element, which reads it at once, so the copy is disposed straight after.
                 Bitmap bitmap = new Bitmap(commonReportData.CompanyLogo.DataAsImage);
                 ceTe.DynamicPDF.PageElements.Image image1 = new ceTe.DynamicPDF.PageElements.Image(bitmap, 0, 0);
+                bitmap.Dispose();
                 // The logo is centred horizontally and its bottom edge sits on the bottom of the
                 // body.
                 image1.X = (page.Dimensions.Body.Width - image1.Width) / 2;
@@ -518,7 +519,7 @@ namespace TC10_Image_Analyzer.Report
             table.Height = table.GetRequiredHeight();
             table.Width = totalColumnWidth;
 
-            // The alignment positions the whole table, not the text inside its cells; since the
+            // The alignment sets the text inside the cells and positions the whole table; since the
             // table spans the page width, all cases yield an X of 0 in practice.
             switch (cellTextAlignment)
             {
@@ -526,9 +527,11 @@ namespace TC10_Image_Analyzer.Report
                     positionX = (this.CurrentPageWidth - table.Width) / 2; 
                     break;
                 case HorizontalAlignment.Left:
+                    table.CellDefault.Align = TextAlign.Left;
                     positionX = 0;                                        
                     break;
                 case HorizontalAlignment.Right:
+                    table.CellDefault.Align = TextAlign.Right;
                     positionX = this.CurrentPageWidth - table.Width;                    
                     break;
                 default:
@@ -948,9 +951,9 @@ namespace TC10_Image_Analyzer.Report
 
         protected void AddSubSectionSeparator(ref Page page, ref float x, ref float y)
         {
-            // This test uses the larger section separator height, not SubSectionsSeparatorHeight,
-            // so a sub-separator is skipped a little earlier than it strictly needs to be.
-            if ((y + SectionSeparatorHeight) >= CurrentPageHeight)
+            // As with the section separator, it is skipped when its own height would reach the
+            // bottom of the page.
+            if ((y + SubSectionsSeparatorHeight) >= CurrentPageHeight)
             {
                 return;
             }
