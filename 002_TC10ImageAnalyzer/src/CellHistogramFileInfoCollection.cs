@@ -161,6 +161,9 @@ namespace TC10_Image_Analyzer
                 m_FileInfoTable.Add(fileInfo.SampleName, fileInfo);
                 if (fileInfo.Reference)
                 {
+                    // The sample that was the reference until now is one no longer.
+                    if (m_FileInfoTable.ContainsKey(m_ReferenceSample))
+                        m_FileInfoTable[m_ReferenceSample].Reference = false;
                     m_ReferenceSample = fileInfo.SampleName;
                 }
                 ResortByTimeStamp();

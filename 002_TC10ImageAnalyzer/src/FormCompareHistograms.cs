@@ -1135,15 +1135,16 @@ namespace TC10_Image_Analyzer {
         } 
 
         private void openToolStripButton_Click(object sender, EventArgs e) {
-            OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.Filter = TC10_Image_Analyzer.Properties.Resources.JPGFileFilter;
-            openFileDialog.Title = string.Format("Add {0}", TC10_Image_Analyzer.Properties.Resources.TC20ImageFiles);
+            using (OpenFileDialog openFileDialog = new OpenFileDialog()) {
+                openFileDialog.Filter = TC10_Image_Analyzer.Properties.Resources.JPGFileFilter;
+                openFileDialog.Title = string.Format("Add {0}", TC10_Image_Analyzer.Properties.Resources.TC20ImageFiles);
 
-            openFileDialog.Multiselect = true;
-            DialogResult dr = openFileDialog.ShowDialog();
-            if (dr == DialogResult.OK) {
-                ((TC10_Image_Analyzer.MDIParent)m_MainApplicationForm).CompareHistogramsLoadingFiles(this, openFileDialog.FileNames, true);
-                m_IsDataDirty = true;
+                openFileDialog.Multiselect = true;
+                DialogResult dr = openFileDialog.ShowDialog();
+                if (dr == DialogResult.OK) {
+                    ((TC10_Image_Analyzer.MDIParent)m_MainApplicationForm).CompareHistogramsLoadingFiles(this, openFileDialog.FileNames, true);
+                    m_IsDataDirty = true;
+                }
             }
         }
 

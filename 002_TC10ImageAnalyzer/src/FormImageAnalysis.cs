@@ -1050,6 +1050,9 @@ namespace TC10_Image_Analyzer
 
         private IReportData GetReportData()
         {
+            // The save path tells an original file by its header's version, so the converted
+            // header serves the report only and the file's own header is put back below.
+            CountDataHeader fileHeader = m_CellCountHeader;
             UpdateCellHeaderVersion();
             // Images from an earlier report are disposed before being replaced, so repeated
             // reports do not keep old bitmaps alive.
@@ -1091,6 +1094,7 @@ namespace TC10_Image_Analyzer
                     m_ReportChartImage, reportDataGrid
                 );
 
+            m_CellCountHeader = fileHeader;
 
             return imageData;
         }
@@ -1168,10 +1172,12 @@ namespace TC10_Image_Analyzer
 
                 if (saveDialog.ShowDialog() == DialogResult.OK)
                 {
-                    // The export works on a copy of the displayed image.
-                    Image image = (Image)m_pictureBox.Image.Clone();
-                    string saveName = saveDialog.FileName;
-                    ImageUtility.SaveOverlayImage(image, m_pictureBox.MaskOverlay, saveName);
+                    // The export works on a copy of the displayed image, disposed once saved.
+                    using (Image image = (Image)m_pictureBox.Image.Clone())
+                    {
+                        string saveName = saveDialog.FileName;
+                        ImageUtility.SaveOverlayImage(image, m_pictureBox.MaskOverlay, saveName);
+                    }
                 }
             }
         }

@@ -250,13 +250,20 @@ namespace TC10_Image_Analyzer
                         // When the next position is rejected, placement restarts from (100,100),
                         // moved right by an offset that grows by 15 on each retry. The first retry
                         // tries (135,120) and the second (150,120). The offset is passed by ref,
-                        // so the remaining windows of the same batch keep the shifted column.
+                        // so the remaining windows of the same batch keep the shifted column. Past
+                        // the right edge of the screens the columns start again at (120,120).
                         while (!SolranexUIUtil.StartupInDisplayScreens(newPoint, openForm.Size))
                         {
                             startPoint = new Point(100, 100);
                             offset = offset + 15;
                             startPoint.Offset(offset, 0);
                             newPoint = new Point(startPoint.X + 20, startPoint.Y + 20);
+                            if (newPoint.X >= SystemInformation.VirtualScreen.Right)
+                            {
+                                offset = 0;
+                                newPoint = new Point(120, 120);
+                                break;
+                            }
                         }
 
                         startPoint = newPoint;
@@ -548,8 +555,10 @@ namespace TC10_Image_Analyzer
         /// </summary>
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            AboutBox aboutBox = new AboutBox();
-            aboutBox.ShowDialog();
+            using (AboutBox aboutBox = new AboutBox())
+            {
+                aboutBox.ShowDialog();
+            }
         }
 
         /// <summary>
@@ -886,9 +895,11 @@ namespace TC10_Image_Analyzer
                 // In .NET Framework, starting a document path goes through the shell, which opens
                 // the PDF with its associated program. Any launch failure shows a single message.
                 processPDF.FileName = helpFilePath;
-                Process appPDF = new System.Diagnostics.Process();
-                appPDF.StartInfo = processPDF;
-                appPDF.Start();
+                using (Process appPDF = new System.Diagnostics.Process())
+                {
+                    appPDF.StartInfo = processPDF;
+                    appPDF.Start();
+                }
             }
             catch
             {

@@ -172,11 +172,18 @@ namespace TC10_Image_Analyzer
                     if (AProcess.Id != ThisProcess.Id)
                     {
                         // Only same-named processes started from the same executable path,
-                        // compared without regard to case, count as already running.
-                        if ((string.Compare(ThisProcess.MainModule.FileName, AProcess.MainModule.FileName, true) == 0))
+                        // compared without regard to case, count as already running. One whose
+                        // main module can't be read (another user's or session's) does not.
+                        try
                         {
-                            IntPtr hWnd = AProcess.MainWindowHandle;
-                            alreadyrunning = true;
+                            if ((string.Compare(ThisProcess.MainModule.FileName, AProcess.MainModule.FileName, true) == 0))
+                            {
+                                IntPtr hWnd = AProcess.MainWindowHandle;
+                                alreadyrunning = true;
+                            }
+                        }
+                        catch (System.ComponentModel.Win32Exception)
+                        {
                         }
                     }
                 }
@@ -188,8 +195,9 @@ namespace TC10_Image_Analyzer
 
                 Program.SingleInstanceApplication.Run(mVI);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, TC10_Image_Analyzer.Properties.Resources.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {

@@ -8,8 +8,8 @@ using PriviNor.Common.Xml;
 namespace TC10_Image_Analyzer
 {
     /// <summary>
-    /// Serializable placeholder for an analysis selection. No fields are written, so only the
-    /// version check gives loading any effect.
+    /// Serializable placeholder for an analysis selection. Only the version is written, so only
+    /// the version check gives loading any effect.
     /// </summary>
     public class SelectionItems : PriviNorXmlSerializableBase
     {
@@ -43,8 +43,8 @@ namespace TC10_Image_Analyzer
         {
             SerializationState state = new SerializationState();
          
-            // The state is returned empty, so nothing beyond what the base class adds is
-            // persisted.
+            // Only the version is written, which FromSerializationState checks on loading.
+            state[c_SerializationVersionId] = XMLUtility.IntToXml(c_SerializationVersion);
             return state;
         }
 

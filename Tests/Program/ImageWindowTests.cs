@@ -212,6 +212,8 @@ namespace PriviNor.Tests.Program
             Run(original, w =>
             {
                 Get<NumericUpDown>(w, "m_numericUpDownLowerGate").Value = 12;
+                // A report on the edited original leaves it an original for the save.
+                Dialog(null, Get<ToolStripButton>(w, "m_ReportToolStripButton").PerformClick);
                 string[] before = Directory.GetFiles(Path.GetDirectoryName(original));
 
                 // Cancelling Save As saves nothing.

@@ -210,7 +210,7 @@ namespace PriviNor.Tests.Program
         [Fact]
         public void DroppedFiles_OpenCascaded()
         {
-            string a = NewCountFile("A"), b = NewCountFile("B");
+            string a = NewCountFile("A"), b = NewCountFile("B"), c = NewCountFile("C");
             MDIParent main = Ui.NewMain();
             try
             {
@@ -221,6 +221,12 @@ namespace PriviNor.Tests.Program
 
                 Point first = Document<FormImageAnalysis>(a).Location, second = Document<FormImageAnalysis>(b).Location;
                 Assert.Equal(new Point(first.X + 20, first.Y + 20), second);
+
+                // Once a long batch's columns reach the right edge of the screens, they start again at (120,120).
+                int count = 1, offset = SystemInformation.VirtualScreen.Width;
+                Point start = new Point(100, SystemInformation.VirtualScreen.Bottom);
+                Ui.Answer(DialogResult.OK, () => main.SelectFileLoad(c, ref count, ref offset, ref start));
+                Assert.Equal(new Point(120, 120), Document<FormImageAnalysis>(c).Location);
             }
             finally
             {
