@@ -93,16 +93,16 @@ namespace PriviNor.CellCount
                                     status = CellLivingStatus.dead;
                                 }
 
-                                System.Drawing.Point tempCenter = new System.Drawing.Point((int)(X), (int)(Y));
+                                System.Drawing.Point tempCenter = new System.Drawing.Point(X, Y);
 
                                 // The corner is the centre minus half the size, rounded up: width
                                 // 7 gives 3.5 + 0.5 = 4, so the left edge is X - 4.
                                 System.Drawing.Rectangle tempRect =
-                                    new System.Drawing.Rectangle(new System.Drawing.Point((int)(tempCenter.X - (int)(0.5f + width / 2.0f)), (int)(tempCenter.Y - (int)(0.5f + height / 2.0f))), new System.Drawing.Size((int)width, (int)height));
+                                    new System.Drawing.Rectangle(new System.Drawing.Point(tempCenter.X - (int)(0.5f + width / 2.0f), tempCenter.Y - (int)(0.5f + height / 2.0f)), new System.Drawing.Size(width, height));
 
                                 // The third argument is the mean of width and height, truncated: 7
                                 // and 10 give 8.
-                                CellCountOverlay overlay = new CellCountOverlay(tempRect, status, (int)((float)(width + height) / 2.0f));
+                                CellCountOverlay overlay = new CellCountOverlay(tempRect, status, (int)((width + height) / 2.0f));
 
                                 list.Add(overlay);
                             }

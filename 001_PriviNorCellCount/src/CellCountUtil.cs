@@ -365,7 +365,7 @@ namespace PriviNor.CellCount
                 byte[] b = ConvertToBytes(i);
                 if (cco.Status == CellLivingStatus.live)
                 {
-                    b[1] = (byte)(b[1] | (byte)0x40);  // change the value in the high byte
+                    b[1] = (byte)(b[1] | 0x40);  // change the value in the high byte
                 }
                 b.CopyTo(cr.Block, 0);
                 Point p = cco.StartPoint;

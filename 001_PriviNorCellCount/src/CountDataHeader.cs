@@ -544,7 +544,7 @@ namespace PriviNor.CellCount
         /// </summary>
         private void CopyChars(char[] bytes, int startIndex, int count)
         {
-            for (int i = (int)startIndex; i < startIndex + count; i++)
+            for (int i = startIndex; i < startIndex + count; i++)
             {
                 if ((i - startIndex) < bytes.Length)
                     Block[i] = (byte)bytes[(i - startIndex)];
