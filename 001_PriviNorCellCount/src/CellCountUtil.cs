@@ -65,9 +65,7 @@ namespace PriviNor.CellCount
             {
                 throw new Exception("array index out of block range");
             }
-            int temp1 = buffer[low];
-            int temp2 = 256 * buffer[high];
-            return temp1 + temp2;
+            return buffer[low] + 256 * buffer[high];
         }
 
         /// <summary>
@@ -368,13 +366,11 @@ namespace PriviNor.CellCount
                     b[1] = (byte)(b[1] | 0x40);  // change the value in the high byte
                 }
                 b.CopyTo(cr.Block, 0);
-                Point p = cco.StartPoint;
-                b = ConvertToBytes(p.X);
+                b = ConvertToBytes(cco.StartPoint.X);
                 b.CopyTo(cr.Block, 2);
                 b = ConvertToBytes(cco.StartPoint.Y);
                 b.CopyTo(cr.Block, 4);
-                Rectangle r = cco.BoundaryRect;
-                b = ConvertToBytes(r.Width);
+                b = ConvertToBytes(cco.BoundaryRect.Width);
                 b.CopyTo(cr.Block, 6);
                 b = ConvertToBytes(cco.CellSize);
                 b.CopyTo(cr.Block, 8);

@@ -352,8 +352,7 @@ namespace PriviNor.CellCount
                 if (Block == null || Block.Length < HeaderSize || this.versionInfo == CellCount.versionInfo.cellCountV1)
                     return 0;
 
-                float factor = BitConverter.ToSingle(Block, 94);
-                return factor;
+                return BitConverter.ToSingle(Block, 94);
             }
         }
 
@@ -369,8 +368,7 @@ namespace PriviNor.CellCount
                     return string.Empty;
                 else if (this.versionInfo == CellCount.versionInfo.cellCountV2Modified && Block.Length == HeaderSize)
                 {
-                    string noteString = new string(ConverChar(Block, c_version_2_Size, c_ModifiedNoteSize));
-                    return noteString;
+                    return new string(ConverChar(Block, c_version_2_Size, c_ModifiedNoteSize));
                 }
                 return string.Empty;
             }
@@ -509,8 +507,7 @@ namespace PriviNor.CellCount
                             break;
                     }
                 }
-                System.DateTime retTime = new System.DateTime(iYear, iMonth, iDay, iHour, iMin, 0);
-                return retTime;
+                return new System.DateTime(iYear, iMonth, iDay, iHour, iMin, 0);
             }
         }
 
@@ -519,8 +516,7 @@ namespace PriviNor.CellCount
             if (Block == null || Block.Length < HeaderSize || this.versionInfo == CellCount.versionInfo.cellCountV1)
                 return 0;
 
-            float factor = BitConverter.ToSingle(Block, 94);
-            return factor;
+            return BitConverter.ToSingle(Block, 94);
         }
 
         /// <summary>
