@@ -218,7 +218,7 @@ namespace PriviNor.CellCount
                         case FittingInfo.SplitDuringFitting:
                             // Bits 0x6 are set when a split happened before fitting rather than
                             // during it.
-                            iTmp = ((int)fitInfo) & 0x6;
+                            iTmp = ((int)fitInfo) & (int)FittingInfo.SplitBeforeFitting;
                             if (iTmp > 0)
                                 ict = ", Split before fitting";
                             else
