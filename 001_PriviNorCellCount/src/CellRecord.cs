@@ -201,14 +201,14 @@ namespace PriviNor.CellCount
 
             FittingInfo fitInfo = (FittingInfo)(block[10]);
             Type enumType = typeof(FittingInfo);
-            string ict = string.Empty;
+            string levelText = string.Empty;
             int iTmp = 0;
 
             // Every enum value whose bits are all set in fitInfo adds a phrase. Enum.GetValues
             // lists the values in ascending order.
             foreach (FittingInfo level in Enum.GetValues(enumType))
             {
-                ict = string.Empty;
+                levelText = string.Empty;
                 if (GetFittingInfoLevel(fitInfo, level))
                 {
                     switch (level)
@@ -220,22 +220,22 @@ namespace PriviNor.CellCount
                             // during it.
                             iTmp = ((int)fitInfo) & (int)FittingInfo.SplitBeforeFitting;
                             if (iTmp > 0)
-                                ict = ", Split before fitting";
+                                levelText = ", Split before fitting";
                             else
-                                ict = ", Split during fitting";
+                                levelText = ", Split during fitting";
                             break;
                         case FittingInfo.BestListFitting:
-                            ict = ", Best list fitting";
+                            levelText = ", Best list fitting";
                             break;
                         case FittingInfo.ExtraFitAttempts:
-                            ict = ", Extra fit attempts";
+                            levelText = ", Extra fit attempts";
                             break;
                         case FittingInfo.SizeOrderedFitting:
-                            ict = ", Size ordered fitting";
+                            levelText = ", Size ordered fitting";
                             break;
                     }
                 }
-                outStr += ict;
+                outStr += levelText;
             }
 
             CellPlot resultPlot = (CellPlot)(block[11]);

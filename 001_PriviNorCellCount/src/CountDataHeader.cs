@@ -538,12 +538,12 @@ namespace PriviNor.CellCount
         /// Writes exactly count bytes at startIndex and zero-fills past the end of the text, so
         /// stale characters from a previous value are cleared.
         /// </summary>
-        private void CopyChars(char[] bytes, int startIndex, int count)
+        private void CopyChars(char[] chars, int startIndex, int count)
         {
             for (int i = startIndex; i < startIndex + count; i++)
             {
-                if ((i - startIndex) < bytes.Length)
-                    Block[i] = (byte)bytes[(i - startIndex)];
+                if ((i - startIndex) < chars.Length)
+                    Block[i] = (byte)chars[(i - startIndex)];
                 else
                     Block[i] = 0;
             }
