@@ -88,7 +88,7 @@ namespace TC10_Image_Analyzer
                 {
                     // The image is read as a fixed 2560x1920, one byte per pixel. The file must
                     // hold at least that many bytes, or ReadByte throws and the warning is shown.
-                    ImageRawData srcRaw = new ImageRawData(c_TC20CCDWidth, 1920, 8, ImageType.Byte);
+                    ImageRawData srcRaw = new ImageRawData(c_TC20CCDWidth, c_TC20CCDHeight, 8, ImageType.Byte);
                     using (FileStream rf = File.OpenRead(fileName))
                     {
                         BinaryReader breader = new BinaryReader(rf);
