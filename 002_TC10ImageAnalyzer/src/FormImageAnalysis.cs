@@ -1286,13 +1286,13 @@ namespace TC10_Image_Analyzer
             if (m_ChangeUIOnly)
                 return;
 
-            double upper = (double)m_numericUpDownLowerGate.Value;
-            double lower = (double)m_numericUpDownUpperGate.Value;
+            double lower = (double)m_numericUpDownLowerGate.Value;
+            double upper = (double)m_numericUpDownUpperGate.Value;
 
             // Both spinner values are rounded half up to whole micrometres before they reach the
             // gating code. For example, 12.4 becomes 12 and 12.5 becomes 13.
-            int lowerInt = (int)(upper + 0.5);
-            int upperInt = (int)(lower + 0.5);
+            int lowerInt = (int)(lower + 0.5);
+            int upperInt = (int)(upper + 0.5);
 
             UpdateGating(m_DataBin, m_SizeBin, lowerInt, upperInt);
             draggableBoxChart.SetBarValues(lowerInt, upperInt);
