@@ -88,8 +88,7 @@ namespace TC10_Image_Analyzer.Report
             {
                 // The switch covers only the listed sections; other enum values fall through and
                 // are not added.
-                ReportSections LocalreportElement = reportElement;
-                switch (LocalreportElement)
+                switch (reportElement)
                 {
                     case ReportSections.CompanyLogo:
                         if (CompanyLogo != null)
@@ -289,8 +288,7 @@ namespace TC10_Image_Analyzer.Report
             Type enumType = typeof(ReportSections);
             foreach (ReportSections reportElement in System.Enum.GetValues(enumType))
             {
-                ReportSections LocalreportElement = reportElement;
-                switch (LocalreportElement)
+                switch (reportElement)
                 {
                     case ReportSections.CompanyLogo:
                         if (CompanyLogo != null)
