@@ -513,20 +513,20 @@ namespace TC10_Image_Analyzer
         {
             // The panel keeps the image's aspect ratio. With 2208x1920 the ratio is 1.15, so a
             // 276-pixel-high panel is made 317 pixels wide; the +0.5 rounds to nearest.
-            m_ImageRatio = (float)m_originalImage.Width / (float)m_originalImage.Height;
+            m_ImageRatio = (float)m_originalImage.Width / m_originalImage.Height;
             m_ImagePanel.Width = (int)(m_ImagePanel.Height * m_ImageRatio + 0.5);
 
 
             m_ThumbnailPanel.Width = (int)(m_BottomPanel.Height * m_ImageRatio + 0.5);
             m_ThumbnailPictureBox.Image = ImageUtility.ThumbnailImage(m_originalImage, m_ThumbnailPictureBox.ClientRectangle);
 
-            float pictZoom = (float)m_pictureBox.Image.Width / (float)m_ThumbnailPictureBox.Image.Width;
+            float pictZoom = (float)m_pictureBox.Image.Width / m_ThumbnailPictureBox.Image.Width;
 
             m_ImageOverlayPictureBox.Image = ImageUtility.ThumbnailImage(m_originalImage, m_ImageOverlayPictureBox.PictureClientRectangle);
 
             // The zoom factor maps full-image pixels to the overview box. A 317-pixel-wide box
             // over 2208 pixels gives about 0.144.
-            float r = (float)m_ImageOverlayPictureBox.PictureClientRectangle.Width / (float)m_originalImage.Width;
+            float r = (float)m_ImageOverlayPictureBox.PictureClientRectangle.Width / m_originalImage.Width;
             m_ImageOverlayPictureBox.IsThumbNail = true;
             m_ImageOverlayPictureBox.ZoomFactor = r;
             m_ImageOverlayPictureBox.MaskOverlayShowMode = true;
@@ -934,7 +934,7 @@ namespace TC10_Image_Analyzer
                 return;
             // The overview zoom is recomputed from the box's current width. The overlay's zoom is
             // kept equal to it so the outlines scale with the picture.
-            float r = (float)m_ImageOverlayPictureBox.PictureClientRectangle.Width / (float)m_originalImage.Width;
+            float r = (float)m_ImageOverlayPictureBox.PictureClientRectangle.Width / m_originalImage.Width;
 
             m_ImageOverlayPictureBox.ZoomFactor = r;
             if (m_HistogramMaskOverlay != null && m_HistogramMaskOverlay is CellCollectionMaskOverlay)
@@ -1205,12 +1205,12 @@ namespace TC10_Image_Analyzer
             {
                 // This is the thumbnail-to-full-image scale: 2208 pixels over a 128-pixel
                 // thumbnail gives 17.25. A thumbnail box at x=10 maps to x=173 (172.5 rounded).
-                float pictZoom = (float)m_pictureBox.Image.Width / (float)m_ThumbnailPictureBox.Image.Width;
+                float pictZoom = (float)m_pictureBox.Image.Width / m_ThumbnailPictureBox.Image.Width;
 
-                Rectangle zoomRect = new Rectangle((int)((float)m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.X * pictZoom + 0.5),
-                                       (int)((float)m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Y * pictZoom + 0.5),
-                                       (int)((float)m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Width * pictZoom + 0.5),
-                                       (int)((float)m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Height * pictZoom + 0.5));
+                Rectangle zoomRect = new Rectangle((int)(m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.X * pictZoom + 0.5),
+                                       (int)(m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Y * pictZoom + 0.5),
+                                       (int)(m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Width * pictZoom + 0.5),
+                                       (int)(m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Height * pictZoom + 0.5));
 
                 m_pictureBox.ZoomSourceImage(zoomRect);
 
@@ -1221,14 +1221,14 @@ namespace TC10_Image_Analyzer
         {
             if (m_pictureBox.Image != null)
             {
-                float pictZoom = (float)m_pictureBox.Image.Width / (float)m_ThumbnailPictureBox.Image.Width;
+                float pictZoom = (float)m_pictureBox.Image.Width / m_ThumbnailPictureBox.Image.Width;
                 // This is the inverse mapping: the displayed region of the full image is divided
                 // by the same scale to place the thumbnail marker. A region at x=1725 maps to
                 // x=100.
-                Rectangle zoomRect = new Rectangle((int)((float)m_pictureBox.DispalyRegion.X / pictZoom + 0.5),
-                                        (int)((float)m_pictureBox.DispalyRegion.Y / pictZoom + 0.5),
-                                        (int)((float)m_pictureBox.DispalyRegion.Width / pictZoom + 0.5),
-                                        (int)((float)m_pictureBox.DispalyRegion.Height / pictZoom + 0.5));
+                Rectangle zoomRect = new Rectangle((int)(m_pictureBox.DispalyRegion.X / pictZoom + 0.5),
+                                        (int)(m_pictureBox.DispalyRegion.Y / pictZoom + 0.5),
+                                        (int)(m_pictureBox.DispalyRegion.Width / pictZoom + 0.5),
+                                        (int)(m_pictureBox.DispalyRegion.Height / pictZoom + 0.5));
 
                 zoomRect = ThumbNailMaskBorderAdjustment(zoomRect);
                 // A fresh selection rectangle is made on every display change, bounded by the
