@@ -88,7 +88,7 @@ namespace TC10_Image_Analyzer
                 {
                     // The image is read as a fixed 2560x1920, one byte per pixel. The file must
                     // hold at least that many bytes, or ReadByte throws and the warning is shown.
-                    ImageRawData srcRaw = new ImageRawData(c_TC20CCDWidth, 1920, 8, ImageType.Byte);
+                    ImageRawData srcRaw = new ImageRawData(c_TC20CCDWidth, c_TC20CCDHeight, 8, ImageType.Byte);
                     using (FileStream rf = File.OpenRead(fileName))
                     {
                         BinaryReader breader = new BinaryReader(rf);
@@ -513,20 +513,20 @@ namespace TC10_Image_Analyzer
         {
             // The panel keeps the image's aspect ratio. With 2208x1920 the ratio is 1.15, so a
             // 276-pixel-high panel is made 317 pixels wide; the +0.5 rounds to nearest.
-            m_ImageRatio = (float)m_originalImage.Width / (float)m_originalImage.Height;
+            m_ImageRatio = (float)m_originalImage.Width / m_originalImage.Height;
             m_ImagePanel.Width = (int)(m_ImagePanel.Height * m_ImageRatio + 0.5);
 
 
             m_ThumbnailPanel.Width = (int)(m_BottomPanel.Height * m_ImageRatio + 0.5);
             m_ThumbnailPictureBox.Image = ImageUtility.ThumbnailImage(m_originalImage, m_ThumbnailPictureBox.ClientRectangle);
 
-            float pictZoom = (float)m_pictureBox.Image.Width / (float)m_ThumbnailPictureBox.Image.Width;
+            float pictZoom = (float)m_pictureBox.Image.Width / m_ThumbnailPictureBox.Image.Width;
 
             m_ImageOverlayPictureBox.Image = ImageUtility.ThumbnailImage(m_originalImage, m_ImageOverlayPictureBox.PictureClientRectangle);
 
             // The zoom factor maps full-image pixels to the overview box. A 317-pixel-wide box
             // over 2208 pixels gives about 0.144.
-            float r = (float)m_ImageOverlayPictureBox.PictureClientRectangle.Width / (float)m_originalImage.Width;
+            float r = (float)m_ImageOverlayPictureBox.PictureClientRectangle.Width / m_originalImage.Width;
             m_ImageOverlayPictureBox.IsThumbNail = true;
             m_ImageOverlayPictureBox.ZoomFactor = r;
             m_ImageOverlayPictureBox.MaskOverlayShowMode = true;
@@ -934,7 +934,7 @@ namespace TC10_Image_Analyzer
                 return;
             // The overview zoom is recomputed from the box's current width. The overlay's zoom is
             // kept equal to it so the outlines scale with the picture.
-            float r = (float)m_ImageOverlayPictureBox.PictureClientRectangle.Width / (float)m_originalImage.Width;
+            float r = (float)m_ImageOverlayPictureBox.PictureClientRectangle.Width / m_originalImage.Width;
 
             m_ImageOverlayPictureBox.ZoomFactor = r;
             if (m_HistogramMaskOverlay != null && m_HistogramMaskOverlay is CellCollectionMaskOverlay)
@@ -1205,12 +1205,12 @@ namespace TC10_Image_Analyzer
             {
                 // This is the thumbnail-to-full-image scale: 2208 pixels over a 128-pixel
                 // thumbnail gives 17.25. A thumbnail box at x=10 maps to x=173 (172.5 rounded).
-                float pictZoom = (float)m_pictureBox.Image.Width / (float)m_ThumbnailPictureBox.Image.Width;
+                float pictZoom = (float)m_pictureBox.Image.Width / m_ThumbnailPictureBox.Image.Width;
 
-                Rectangle zoomRect = new Rectangle((int)((float)m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.X * pictZoom + 0.5),
-                                       (int)((float)m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Y * pictZoom + 0.5),
-                                       (int)((float)m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Width * pictZoom + 0.5),
-                                       (int)((float)m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Height * pictZoom + 0.5));
+                Rectangle zoomRect = new Rectangle((int)(m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.X * pictZoom + 0.5),
+                                       (int)(m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Y * pictZoom + 0.5),
+                                       (int)(m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Width * pictZoom + 0.5),
+                                       (int)(m_ThumbnailPictureBox.MaskOverlay.BoundaryRect.Height * pictZoom + 0.5));
 
                 m_pictureBox.ZoomSourceImage(zoomRect);
 
@@ -1221,14 +1221,14 @@ namespace TC10_Image_Analyzer
         {
             if (m_pictureBox.Image != null)
             {
-                float pictZoom = (float)m_pictureBox.Image.Width / (float)m_ThumbnailPictureBox.Image.Width;
+                float pictZoom = (float)m_pictureBox.Image.Width / m_ThumbnailPictureBox.Image.Width;
                 // This is the inverse mapping: the displayed region of the full image is divided
                 // by the same scale to place the thumbnail marker. A region at x=1725 maps to
                 // x=100.
-                Rectangle zoomRect = new Rectangle((int)((float)m_pictureBox.DispalyRegion.X / pictZoom + 0.5),
-                                        (int)((float)m_pictureBox.DispalyRegion.Y / pictZoom + 0.5),
-                                        (int)((float)m_pictureBox.DispalyRegion.Width / pictZoom + 0.5),
-                                        (int)((float)m_pictureBox.DispalyRegion.Height / pictZoom + 0.5));
+                Rectangle zoomRect = new Rectangle((int)(m_pictureBox.DispalyRegion.X / pictZoom + 0.5),
+                                        (int)(m_pictureBox.DispalyRegion.Y / pictZoom + 0.5),
+                                        (int)(m_pictureBox.DispalyRegion.Width / pictZoom + 0.5),
+                                        (int)(m_pictureBox.DispalyRegion.Height / pictZoom + 0.5));
 
                 zoomRect = ThumbNailMaskBorderAdjustment(zoomRect);
                 // A fresh selection rectangle is made on every display change, bounded by the
@@ -1286,13 +1286,13 @@ namespace TC10_Image_Analyzer
             if (m_ChangeUIOnly)
                 return;
 
-            double upper = (double)m_numericUpDownLowerGate.Value;
-            double lower = (double)m_numericUpDownUpperGate.Value;
+            double lower = (double)m_numericUpDownLowerGate.Value;
+            double upper = (double)m_numericUpDownUpperGate.Value;
 
             // Both spinner values are rounded half up to whole micrometres before they reach the
             // gating code. For example, 12.4 becomes 12 and 12.5 becomes 13.
-            int lowerInt = (int)(upper + 0.5);
-            int upperInt = (int)(lower + 0.5);
+            int lowerInt = (int)(lower + 0.5);
+            int upperInt = (int)(upper + 0.5);
 
             UpdateGating(m_DataBin, m_SizeBin, lowerInt, upperInt);
             draggableBoxChart.SetBarValues(lowerInt, upperInt);
