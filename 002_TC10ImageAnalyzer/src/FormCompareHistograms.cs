@@ -30,7 +30,7 @@ namespace TC10_Image_Analyzer {
         /// Placeholder document path in the current directory. FormCompareHistograms_Shown replaces
         /// it with a unique "untitled" name when NewDatafile is set.
         /// </summary>
-        private string m_fileName = Path.Combine(Directory.GetCurrentDirectory(), string.Format("Untitled{0}", ".tda"));
+        private string m_fileName = Path.Combine(Directory.GetCurrentDirectory(), string.Format("Untitled{0}", MDIParent.c_HistogramFileExt));
 
         private bool m_IsDataDirty = false;
         private bool m_IsAppClosing = false;
@@ -656,7 +656,7 @@ namespace TC10_Image_Analyzer {
 
             DialogResult result = DialogResult.None;
             string filter = String.Format("{0} Files|*{1}", TC10_Image_Analyzer.Properties.Resources.ComparativeAnalysis,
-                ".tda");
+                MDIParent.c_HistogramFileExt);
             if (saveAs) {
                 string fileName = Path.GetFileNameWithoutExtension(m_fileName);
                 SaveFileDialog sfd = new SaveFileDialog();
@@ -737,10 +737,10 @@ namespace TC10_Image_Analyzer {
             if (m_NewDatafile) {
                 string tempName = "untitled";
                 int fileIndex = 1;
-                m_fileName = Path.Combine(Directory.GetCurrentDirectory(), string.Format("{0}{1}", tempName, ".tda"));
+                m_fileName = Path.Combine(Directory.GetCurrentDirectory(), string.Format("{0}{1}", tempName, MDIParent.c_HistogramFileExt));
                 while (File.Exists(m_fileName) || ((TC10_Image_Analyzer.MDIParent)m_MainApplicationForm).IsExistingOpenedFile(m_fileName)) {
                     m_fileName = Path.Combine(Directory.GetCurrentDirectory(),
-                        string.Format("{0}_{1}{2}", tempName, fileIndex, ".tda"));
+                        string.Format("{0}_{1}{2}", tempName, fileIndex, MDIParent.c_HistogramFileExt));
                     fileIndex++;
                 }
 
