@@ -189,9 +189,9 @@ namespace TC10_Image_Analyzer {
 
                         List<PriviNor.CellCount.ICellRecord> cellRecords = PriviNor.CellCount.CellCountUtil.LoadJpgMeta(fileName, out saveConcentration, ref appendedbytesCount, headerDataObject, false);
 
-                        // Files without bit value 2 in versionInfo produce no histogram info, so
-                        // the caller gets null.
-                        if (headerDataObject != null && ((int)headerDataObject.versionInfo & 2) == 2) {
+                        // Files without the TrypanDataInclude bit in versionInfo produce no
+                        // histogram info, so the caller gets null.
+                        if (headerDataObject != null && (headerDataObject.versionInfo & PriviNor.CellCount.versionInfo.TrypanDataInclude) == PriviNor.CellCount.versionInfo.TrypanDataInclude) {
 
                             cellHistogramFileInfo = new PriviNor.CellCount.CellHistogramFileInfo(new System.IO.FileInfo(fileName), headerDataObject, cellRecords);
 
