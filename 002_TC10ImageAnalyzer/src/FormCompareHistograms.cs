@@ -272,9 +272,9 @@ namespace TC10_Image_Analyzer {
 
                 // Every Ref cell is cleared first, so that at most the rows that match a reference
                 // sample end up checked.
-                row.Cells[1].Value = false;
+                row.Cells[(int)ColumnDatas.Reference].Value = false;
 
-                string sampleName = (string)row.Cells[2].Value;
+                string sampleName = (string)row.Cells[(int)ColumnDatas.SampleName].Value;
 
                 // Stays true unless this row is itself a reference sample whose header lacks the
                 // trypan flag. In that case both change columns show "NA".
@@ -283,7 +283,7 @@ namespace TC10_Image_Analyzer {
                 foreach (PriviNor.CellCount.CellHistogramFileInfo info in fileInfoTable.Collection.Values) {
                     if (info.Reference && string.Compare(info.SampleName, sampleName, true) == 0) {
 
-                        row.Cells[1].Value = true;
+                        row.Cells[(int)ColumnDatas.Reference].Value = true;
                         terpanFlag = info.Header.TrypanFlag;
                     }
                 }
@@ -297,14 +297,14 @@ namespace TC10_Image_Analyzer {
 
                 // Cell indexes 4 and 6 are ColumnDatas.SizeChange and
                 // ColumnDatas.ConcentrationChange.
-                row.Cells[4].Value = columnText;
+                row.Cells[(int)ColumnDatas.SizeChange].Value = columnText;
                 if (concentractionChange.ContainsKey(sampleName) && terpanFlag != false) {
                     columnText = concentractionChange[sampleName].ToString("F2");
                 } else {
                     columnText = "NA";
                 }
 
-                row.Cells[6].Value = columnText;
+                row.Cells[(int)ColumnDatas.ConcentrationChange].Value = columnText;
             }
 
             m_ChangeUIOnly = false;
@@ -860,7 +860,7 @@ namespace TC10_Image_Analyzer {
             // Colours are reapplied to every row, since a reference change can affect rows other
             // than the one clicked.
             foreach (DataGridViewRow r in m_dataGridViewFiles.Rows) {
-                SetFileListDataGridColor(r, (bool)r.Cells[0].Value, (bool)r.Cells[1].Value);
+                SetFileListDataGridColor(r, (bool)r.Cells[(int)ColumnDatas.Include].Value, (bool)r.Cells[(int)ColumnDatas.Reference].Value);
             }
         }
 
@@ -894,7 +894,7 @@ namespace TC10_Image_Analyzer {
                 }
 
                 DataGridViewRow row = m_dataGridViewFiles.Rows[e.RowIndex];
-                bool selected = (bool)row.Cells[0].Value;
+                bool selected = (bool)row.Cells[(int)ColumnDatas.Include].Value;
                 foreach (DataGridViewCell c in row.Cells) {
                     if (!selected) {
                         c.Style.BackColor = Color.LightGray;
@@ -926,7 +926,7 @@ namespace TC10_Image_Analyzer {
 
                 bool remove = false;
                 foreach (DataGridViewRow r in m_dataGridViewFiles.Rows) {
-                    remove |= (bool)r.Cells[9].Value;
+                    remove |= (bool)r.Cells[(int)ColumnDatas.Remove].Value;
                 }
 
                 m_RemoveButton.Enabled = remove;
@@ -959,9 +959,9 @@ namespace TC10_Image_Analyzer {
         private void SetFileListDataGridColor() {
             foreach (DataGridViewRow r in m_dataGridViewFiles.Rows) {
                 Color rowColor = Color.White;
-                if (!(bool)r.Cells[0].Value) {
+                if (!(bool)r.Cells[(int)ColumnDatas.Include].Value) {
                     rowColor = Color.LightGray;
-                } else if ((bool)r.Cells[1].Value) {
+                } else if ((bool)r.Cells[(int)ColumnDatas.Reference].Value) {
                     rowColor = Color.LightBlue;
                 }
 
@@ -980,9 +980,9 @@ namespace TC10_Image_Analyzer {
             List<string> removeItemKeyList = new List<string>();
 
             foreach (DataGridViewRow r in m_dataGridViewFiles.Rows) {
-                bool selected = (bool)r.Cells[9].Value;
+                bool selected = (bool)r.Cells[(int)ColumnDatas.Remove].Value;
                 if (selected) {
-                    string fName = (string)r.Cells[2].Value;
+                    string fName = (string)r.Cells[(int)ColumnDatas.SampleName].Value;
                     removeItemKeyList.Add(fName);
                 }
             }
@@ -1288,8 +1288,8 @@ namespace TC10_Image_Analyzer {
         #endregion
 
         /// <summary>
-        /// The integer values double as column indexes in the file grid. Reordering them moves
-        /// every hard-coded cell index used above.
+        /// The integer values double as column indexes in the file grid. Reordering them reorders
+        /// the grid's columns.
         /// </summary>
         public enum ColumnDatas : int {
             Include = 0,
