@@ -181,7 +181,7 @@ namespace TC10_Image_Analyzer
         {
             Results result = new Results();
             List<string> removeFailedCollection = new List<string>();
-            bool flag = false;
+            bool someNotFound = false;
             foreach (string name in sampleNames)
             {
                 if (m_FileInfoTable.ContainsKey(name))
@@ -196,11 +196,11 @@ namespace TC10_Image_Analyzer
                 }
                 else
                 {
-                    flag = true;
+                    someNotFound = true;
                     removeFailedCollection.Add(name);
                 }
             }
-            if (flag)
+            if (someNotFound)
             {
                 result.Message = string.Format("Cannot find {0} sample name(s)", removeFailedCollection.Count.ToString());
             }

@@ -79,10 +79,10 @@ namespace TC10_Image_Analyzer
         public DraggableBoxChart()
         {
             InitializeComponent();
-            Color tmp = Color.Green;
+            Color gateColor = Color.Green;
             // Green at one fifth of full alpha (255 / 5 = 51), so the curves stay visible through
             // the gate window.
-            m_RectWindowColor = Color.FromArgb(tmp.A/5, tmp.R, tmp.G, tmp.B);
+            m_RectWindowColor = Color.FromArgb(gateColor.A/5, gateColor.R, gateColor.G, gateColor.B);
             Graph.ContextMenuBuilder += new ZedGraphControl.ContextMenuBuilderEventHandler(Graph_ContextMenuBuilder);
         }
         #endregion

@@ -505,7 +505,7 @@ namespace TC10_Image_Analyzer {
             string blank = "";
             // Where a sample has no count at a size, the cell shows "0". For a non-trypan sample
             // under Live or Dead it is left blank instead.
-            string na = "0";
+            string zeroCount = "0";
 
             string columnValue = string.Empty;
 
@@ -539,10 +539,10 @@ namespace TC10_Image_Analyzer {
                                 if ((status == PriviNor.CellCount.CellLivingStatus.Live || status == PriviNor.CellCount.CellLivingStatus.Dead)) {
                                     columnValue = blank;
                                 } else {
-                                    columnValue = na;
+                                    columnValue = zeroCount;
                                 }
                             } else {
-                                columnValue = na;
+                                columnValue = zeroCount;
                             }
 
                             if (sampleName_CellType_size_count[sampleName].ContainsKey(status.ToString()) && sampleName_CellType_size_count[sampleName][status.ToString()].ContainsKey(size)) {
@@ -1034,11 +1034,11 @@ namespace TC10_Image_Analyzer {
                 return;
             }
 
-            RadioButton checkbox = (RadioButton)sender;
-            if (checkbox.Checked && checkbox.Tag != null) {
+            RadioButton radioButton = (RadioButton)sender;
+            if (radioButton.Checked && radioButton.Tag != null) {
                 // The radio Tag holds the numeric CellLivingStatus: "14" Total, "2" Live, "4"
                 // Dead. A non-numeric tag would make int.Parse throw.
-                m_ActiveStatus = (PriviNor.CellCount.CellLivingStatus)( int.Parse(checkbox.Tag as string) );
+                m_ActiveStatus = (PriviNor.CellCount.CellLivingStatus)( int.Parse(radioButton.Tag as string) );
 
                 RefreshUI();
 

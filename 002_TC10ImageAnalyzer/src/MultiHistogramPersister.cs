@@ -100,13 +100,13 @@ namespace TC10_Image_Analyzer
         /// </summary>
         private void FromStateDictionary(ref Dictionary<string, string> state)
         {
-            Type cellFileInfoEnumType = typeof(MultiHistogram);
-            MultiHistogram cellFileInfoEnum;
-            string[] enumNames = Enum.GetNames(cellFileInfoEnumType);
+            Type multiHistogramEnumType = typeof(MultiHistogram);
+            MultiHistogram multiHistogramEnum;
+            string[] enumNames = Enum.GetNames(multiHistogramEnumType);
             foreach (string enumName in enumNames)
             {
-                cellFileInfoEnum = (MultiHistogram)Enum.Parse(cellFileInfoEnumType, enumName);
-                switch (cellFileInfoEnum)
+                multiHistogramEnum = (MultiHistogram)Enum.Parse(multiHistogramEnumType, enumName);
+                switch (multiHistogramEnum)
                 {
                     case MultiHistogram.Reference:
                         this.ReferenceSample = XMLUtility.XmlToString(state[enumName]);
@@ -132,13 +132,13 @@ namespace TC10_Image_Analyzer
         private Dictionary<string, string> ToStateDictionary()
         {
             Dictionary<string, string> state = new Dictionary<string, string>();
-            Type cellFileInfoEnumType = typeof(MultiHistogram);
-            MultiHistogram cellFileInfoEnum;
-            string[] enumNames = Enum.GetNames(cellFileInfoEnumType);
+            Type multiHistogramEnumType = typeof(MultiHistogram);
+            MultiHistogram multiHistogramEnum;
+            string[] enumNames = Enum.GetNames(multiHistogramEnumType);
             foreach (string enumName in enumNames)
             {
-                cellFileInfoEnum = (MultiHistogram)Enum.Parse(cellFileInfoEnumType, enumName);
-                switch (cellFileInfoEnum)
+                multiHistogramEnum = (MultiHistogram)Enum.Parse(multiHistogramEnumType, enumName);
+                switch (multiHistogramEnum)
                 {
                     case MultiHistogram.Reference:
                         state[enumName] = XMLUtility.StringToXml(this.ReferenceSample);
