@@ -1160,8 +1160,7 @@ namespace TC10_Image_Analyzer {
 
         private TC10_Image_Analyzer.Report.IReportData GetReportData() {
 
-            int width = 6;
-            Size sizeChart = new Size(width, 4);
+            Size sizeChart = new Size(6, 4);
             // The previous report image is disposed before a new one is made. The current one is
             // kept in a field because the report data refers to it, and it is disposed on close.
             if (m_ReportChartImage != null) {
