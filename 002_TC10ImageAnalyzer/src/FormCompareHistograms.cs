@@ -30,7 +30,7 @@ namespace TC10_Image_Analyzer {
         /// Placeholder document path in the current directory. FormCompareHistograms_Shown replaces
         /// it with a unique "untitled" name when NewDatafile is set.
         /// </summary>
-        private string m_fileName = Path.Combine(Directory.GetCurrentDirectory(), string.Format("Untitled{0}", ".tda"));
+        private string m_fileName = Path.Combine(Directory.GetCurrentDirectory(), string.Format("Untitled{0}", MDIParent.c_HistogramFileExt));
 
         private bool m_IsDataDirty = false;
         private bool m_IsAppClosing = false;
@@ -189,9 +189,9 @@ namespace TC10_Image_Analyzer {
 
                         List<PriviNor.CellCount.ICellRecord> cellRecords = PriviNor.CellCount.CellCountUtil.LoadJpgMeta(fileName, out saveConcentration, ref appendedbytesCount, headerDataObject, false);
 
-                        // Files without bit value 2 in versionInfo produce no histogram info, so
-                        // the caller gets null.
-                        if (headerDataObject != null && ((int)headerDataObject.versionInfo & 2) == 2) {
+                        // Files without the TrypanDataInclude bit in versionInfo produce no
+                        // histogram info, so the caller gets null.
+                        if (headerDataObject != null && (headerDataObject.versionInfo & PriviNor.CellCount.versionInfo.TrypanDataInclude) == PriviNor.CellCount.versionInfo.TrypanDataInclude) {
 
                             cellHistogramFileInfo = new PriviNor.CellCount.CellHistogramFileInfo(new System.IO.FileInfo(fileName), headerDataObject, cellRecords);
 
@@ -272,9 +272,9 @@ namespace TC10_Image_Analyzer {
 
                 // Every Ref cell is cleared first, so that at most the rows that match a reference
                 // sample end up checked.
-                row.Cells[1].Value = false;
+                row.Cells[(int)ColumnDatas.Reference].Value = false;
 
-                string sampleName = (string)row.Cells[2].Value;
+                string sampleName = (string)row.Cells[(int)ColumnDatas.SampleName].Value;
 
                 // Stays true unless this row is itself a reference sample whose header lacks the
                 // trypan flag. In that case both change columns show "NA".
@@ -283,7 +283,7 @@ namespace TC10_Image_Analyzer {
                 foreach (PriviNor.CellCount.CellHistogramFileInfo info in fileInfoTable.Collection.Values) {
                     if (info.Reference && string.Compare(info.SampleName, sampleName, true) == 0) {
 
-                        row.Cells[1].Value = true;
+                        row.Cells[(int)ColumnDatas.Reference].Value = true;
                         terpanFlag = info.Header.TrypanFlag;
                     }
                 }
@@ -297,14 +297,14 @@ namespace TC10_Image_Analyzer {
 
                 // Cell indexes 4 and 6 are ColumnDatas.SizeChange and
                 // ColumnDatas.ConcentrationChange.
-                row.Cells[4].Value = columnText;
+                row.Cells[(int)ColumnDatas.SizeChange].Value = columnText;
                 if (concentractionChange.ContainsKey(sampleName) && terpanFlag != false) {
                     columnText = concentractionChange[sampleName].ToString("F2");
                 } else {
                     columnText = "NA";
                 }
 
-                row.Cells[6].Value = columnText;
+                row.Cells[(int)ColumnDatas.ConcentrationChange].Value = columnText;
             }
 
             m_ChangeUIOnly = false;
@@ -505,7 +505,7 @@ namespace TC10_Image_Analyzer {
             string blank = "";
             // Where a sample has no count at a size, the cell shows "0". For a non-trypan sample
             // under Live or Dead it is left blank instead.
-            string na = "0";
+            string zeroCount = "0";
 
             string columnValue = string.Empty;
 
@@ -539,10 +539,10 @@ namespace TC10_Image_Analyzer {
                                 if ((status == PriviNor.CellCount.CellLivingStatus.Live || status == PriviNor.CellCount.CellLivingStatus.Dead)) {
                                     columnValue = blank;
                                 } else {
-                                    columnValue = na;
+                                    columnValue = zeroCount;
                                 }
                             } else {
-                                columnValue = na;
+                                columnValue = zeroCount;
                             }
 
                             if (sampleName_CellType_size_count[sampleName].ContainsKey(status.ToString()) && sampleName_CellType_size_count[sampleName][status.ToString()].ContainsKey(size)) {
@@ -656,7 +656,7 @@ namespace TC10_Image_Analyzer {
 
             DialogResult result = DialogResult.None;
             string filter = String.Format("{0} Files|*{1}", TC10_Image_Analyzer.Properties.Resources.ComparativeAnalysis,
-                ".tda");
+                MDIParent.c_HistogramFileExt);
             if (saveAs) {
                 string fileName = Path.GetFileNameWithoutExtension(m_fileName);
                 SaveFileDialog sfd = new SaveFileDialog();
@@ -737,10 +737,10 @@ namespace TC10_Image_Analyzer {
             if (m_NewDatafile) {
                 string tempName = "untitled";
                 int fileIndex = 1;
-                m_fileName = Path.Combine(Directory.GetCurrentDirectory(), string.Format("{0}{1}", tempName, ".tda"));
+                m_fileName = Path.Combine(Directory.GetCurrentDirectory(), string.Format("{0}{1}", tempName, MDIParent.c_HistogramFileExt));
                 while (File.Exists(m_fileName) || ((TC10_Image_Analyzer.MDIParent)m_MainApplicationForm).IsExistingOpenedFile(m_fileName)) {
                     m_fileName = Path.Combine(Directory.GetCurrentDirectory(),
-                        string.Format("{0}_{1}{2}", tempName, fileIndex, ".tda"));
+                        string.Format("{0}_{1}{2}", tempName, fileIndex, MDIParent.c_HistogramFileExt));
                     fileIndex++;
                 }
 
@@ -860,7 +860,7 @@ namespace TC10_Image_Analyzer {
             // Colours are reapplied to every row, since a reference change can affect rows other
             // than the one clicked.
             foreach (DataGridViewRow r in m_dataGridViewFiles.Rows) {
-                SetFileListDataGridColor(r, (bool)r.Cells[0].Value, (bool)r.Cells[1].Value);
+                SetFileListDataGridColor(r, (bool)r.Cells[(int)ColumnDatas.Include].Value, (bool)r.Cells[(int)ColumnDatas.Reference].Value);
             }
         }
 
@@ -894,7 +894,7 @@ namespace TC10_Image_Analyzer {
                 }
 
                 DataGridViewRow row = m_dataGridViewFiles.Rows[e.RowIndex];
-                bool selected = (bool)row.Cells[0].Value;
+                bool selected = (bool)row.Cells[(int)ColumnDatas.Include].Value;
                 foreach (DataGridViewCell c in row.Cells) {
                     if (!selected) {
                         c.Style.BackColor = Color.LightGray;
@@ -926,7 +926,7 @@ namespace TC10_Image_Analyzer {
 
                 bool remove = false;
                 foreach (DataGridViewRow r in m_dataGridViewFiles.Rows) {
-                    remove |= (bool)r.Cells[9].Value;
+                    remove |= (bool)r.Cells[(int)ColumnDatas.Remove].Value;
                 }
 
                 m_RemoveButton.Enabled = remove;
@@ -959,9 +959,9 @@ namespace TC10_Image_Analyzer {
         private void SetFileListDataGridColor() {
             foreach (DataGridViewRow r in m_dataGridViewFiles.Rows) {
                 Color rowColor = Color.White;
-                if (!(bool)r.Cells[0].Value) {
+                if (!(bool)r.Cells[(int)ColumnDatas.Include].Value) {
                     rowColor = Color.LightGray;
-                } else if ((bool)r.Cells[1].Value) {
+                } else if ((bool)r.Cells[(int)ColumnDatas.Reference].Value) {
                     rowColor = Color.LightBlue;
                 }
 
@@ -980,9 +980,9 @@ namespace TC10_Image_Analyzer {
             List<string> removeItemKeyList = new List<string>();
 
             foreach (DataGridViewRow r in m_dataGridViewFiles.Rows) {
-                bool selected = (bool)r.Cells[9].Value;
+                bool selected = (bool)r.Cells[(int)ColumnDatas.Remove].Value;
                 if (selected) {
-                    string fName = (string)r.Cells[2].Value;
+                    string fName = (string)r.Cells[(int)ColumnDatas.SampleName].Value;
                     removeItemKeyList.Add(fName);
                 }
             }
@@ -1034,11 +1034,11 @@ namespace TC10_Image_Analyzer {
                 return;
             }
 
-            RadioButton checkbox = (RadioButton)sender;
-            if (checkbox.Checked && checkbox.Tag != null) {
+            RadioButton radioButton = (RadioButton)sender;
+            if (radioButton.Checked && radioButton.Tag != null) {
                 // The radio Tag holds the numeric CellLivingStatus: "14" Total, "2" Live, "4"
                 // Dead. A non-numeric tag would make int.Parse throw.
-                m_ActiveStatus = (PriviNor.CellCount.CellLivingStatus)( int.Parse(checkbox.Tag as string) );
+                m_ActiveStatus = (PriviNor.CellCount.CellLivingStatus)( int.Parse(radioButton.Tag as string) );
 
                 RefreshUI();
 
@@ -1160,8 +1160,7 @@ namespace TC10_Image_Analyzer {
 
         private TC10_Image_Analyzer.Report.IReportData GetReportData() {
 
-            int width = 6;
-            Size sizeChart = new Size(width, 4);
+            Size sizeChart = new Size(6, 4);
             // The previous report image is disposed before a new one is made. The current one is
             // kept in a field because the report data refers to it, and it is disposed on close.
             if (m_ReportChartImage != null) {
@@ -1288,8 +1287,8 @@ namespace TC10_Image_Analyzer {
         #endregion
 
         /// <summary>
-        /// The integer values double as column indexes in the file grid. Reordering them moves
-        /// every hard-coded cell index used above.
+        /// The integer values double as column indexes in the file grid. Reordering them reorders
+        /// the grid's columns.
         /// </summary>
         public enum ColumnDatas : int {
             Include = 0,
