@@ -133,12 +133,12 @@ namespace TC10_Image_Analyzer
                         if (form is MDIParent)
                         {
                             MDIParent MDIform = (MDIParent)form;
-                            int selectedType = 0;
-                            int selectedIndex = 0;
+                            int count = 0;
+                            int offset = 0;
                             // Fixed placement values passed by ref to SelectFileLoad; any values
                             // it writes back are not used here.
-                            System.Drawing.Point selectedLocation = new System.Drawing.Point(100, 100);
-                            MDIform.SelectFileLoad(argument, ref selectedType, ref selectedIndex, ref selectedLocation);
+                            System.Drawing.Point startPoint = new System.Drawing.Point(100, 100);
+                            MDIform.SelectFileLoad(argument, ref count, ref offset, ref startPoint);
                             break;
                         }
 
