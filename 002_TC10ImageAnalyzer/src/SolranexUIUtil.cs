@@ -194,13 +194,13 @@ namespace TC10_Image_Analyzer
         /// after all three flags OR-ed. maxCount is only raised, never reset, so the caller sets
         /// its start value. New sizes are merged into sizeBin, which is then sorted.
         /// </summary>
-        public static Dictionary<string, Dictionary<int, int>> CalculateDataBin(List<ICellRecord> c, int lowGate, int highGate, ref int maxCount, List<int> sizeBin, bool isGatedData)
+        public static Dictionary<string, Dictionary<int, int>> CalculateDataBin(List<ICellRecord> records, int lowGate, int highGate, ref int maxCount, List<int> sizeBin, bool isGatedData)
         {
             Dictionary<string, Dictionary<int, int>> dataBin = new Dictionary<string, Dictionary<int, int>>();
-            if (c != null && c.Count > 0)
+            if (records != null && records.Count > 0)
             {
                 string STATUS = (CellLivingStatus.CellLivingStatusLiveCell | CellLivingStatus.CellLivingStatusDeadCell | CellLivingStatus.CellLivingStatusTotalCell).ToString();
-                foreach (ICellRecord record in c)
+                foreach (ICellRecord record in records)
                 {
                     if (record != null)
                     {
@@ -260,11 +260,11 @@ namespace TC10_Image_Analyzer
             // out.
             foreach (string key in dataBin.Keys)
             {
-                foreach (int d in dataBin[key].Keys)
+                foreach (int size in dataBin[key].Keys)
                 {
-                    if (!sizeBin.Contains(d))
+                    if (!sizeBin.Contains(size))
                     {
-                        sizeBin.Add(d);
+                        sizeBin.Add(size);
                     }
                 }
 
@@ -278,20 +278,20 @@ namespace TC10_Image_Analyzer
         /// CellCountOverlay items with a live, dead or total status count; other overlays are
         /// skipped.
         /// </summary>
-        public static Dictionary<CellLivingStatus, Dictionary<int, int>> CalculateDataBin(PriviNor.Masks.CollectionMaskOverlay c, ref int maxCount, List<int> sizeBin)
+        public static Dictionary<CellLivingStatus, Dictionary<int, int>> CalculateDataBin(PriviNor.Masks.CollectionMaskOverlay overlays, ref int maxCount, List<int> sizeBin)
         {
             Dictionary<CellLivingStatus, Dictionary<int, int>> dataBin = new Dictionary<CellLivingStatus, Dictionary<int, int>>();
-            if (c != null && c.MaskOverlayList.Count > 0)
+            if (overlays != null && overlays.MaskOverlayList.Count > 0)
             {
                 // The total status doubles as the combined key, so a record that is itself total
                 // is counted once there, not twice.
                 CellLivingStatus STATUS = CellLivingStatus.CellLivingStatusTotalCell;
-                foreach (IMaskOverlay p in c.MaskOverlayList)
+                foreach (IMaskOverlay overlay in overlays.MaskOverlayList)
                 {
-                    if (p is PriviNor.CellCount.CellCountOverlay)
+                    if (overlay is PriviNor.CellCount.CellCountOverlay)
                     {
 
-                        PriviNor.CellCount.CellCountOverlay record = (CellCountOverlay)p;
+                        PriviNor.CellCount.CellCountOverlay record = (CellCountOverlay)overlay;
                         if (record.Status == CellLivingStatus.CellLivingStatusLiveCell || record.Status == CellLivingStatus.CellLivingStatusDeadCell || record.Status == CellLivingStatus.CellLivingStatusTotalCell)
                         {
                             if (!dataBin.ContainsKey(STATUS))
@@ -303,24 +303,24 @@ namespace TC10_Image_Analyzer
                                 dataBin.Add(record.Status, new Dictionary<int, int>());
                             }
 
-                            CellLivingStatus key2 = record.Status;
+                            CellLivingStatus status = record.Status;
                             int sizeRecordChecked = record.CellSize;
-                            if (dataBin[key2].ContainsKey(sizeRecordChecked))
+                            if (dataBin[status].ContainsKey(sizeRecordChecked))
                             {
-                                dataBin[key2][sizeRecordChecked]++;
-                                if (dataBin[key2][sizeRecordChecked] > maxCount)
+                                dataBin[status][sizeRecordChecked]++;
+                                if (dataBin[status][sizeRecordChecked] > maxCount)
                                 {
-                                    maxCount = dataBin[key2][sizeRecordChecked];
+                                    maxCount = dataBin[status][sizeRecordChecked];
                                 }
                             }
                             else
                             {
-                                dataBin[key2][sizeRecordChecked] = 1;
+                                dataBin[status][sizeRecordChecked] = 1;
                                 maxCount = Math.Max(maxCount, 1);
                             }
                             // Live and dead records are also added to the total bin; total records
                             // already went there above.
-                            if (key2 != STATUS)
+                            if (status != STATUS)
                             {
                                 if (dataBin[STATUS].ContainsKey(sizeRecordChecked))
                                 {
@@ -342,11 +342,11 @@ namespace TC10_Image_Analyzer
             }
             foreach (CellLivingStatus key in dataBin.Keys)
             {
-                foreach (int d in dataBin[key].Keys)
+                foreach (int size in dataBin[key].Keys)
                 {
-                    if (!sizeBin.Contains(d))
+                    if (!sizeBin.Contains(size))
                     {
-                        sizeBin.Add(d);
+                        sizeBin.Add(size);
                     }
                 }
             }
@@ -472,12 +472,12 @@ namespace TC10_Image_Analyzer
                         {
                             using (FileStream stream = new FileStream(fileName, FileMode.Open))
                             {
-                                XmlDocument doc2 = new XmlDocument();
+                                XmlDocument document = new XmlDocument();
                                 // With no resolver, external DTDs and entities in the file are not
                                 // fetched.
-                                doc2.XmlResolver = null;
-                                doc2.Load(stream);
-                                XmlElement element = doc2.DocumentElement;
+                                document.XmlResolver = null;
+                                document.Load(stream);
+                                XmlElement element = document.DocumentElement;
                                 persister.FromXmlElement(element);
                             }
                         }
@@ -487,9 +487,9 @@ namespace TC10_Image_Analyzer
                     {
                         result.Message = exception.Message;
                     }
-                    catch (Exception exception2)
+                    catch (Exception exception)
                     {
-                        result.Message = exception2.Message;
+                        result.Message = exception.Message;
                     }
                 }
             }
