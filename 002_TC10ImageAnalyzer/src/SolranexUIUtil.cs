@@ -391,13 +391,13 @@ namespace TC10_Image_Analyzer
                 chart.SetBlankChartDefaultScale();
                 return;
             }
-            chart.SetMinMaxRectangleheight(0d, (double)maxCount);
+            chart.SetMinMaxRectangleheight(0d, maxCount);
             chart.HistogramDatabin(dataBin, sizeBin);
             chart.XAxisAutoScaleMax = chart.XAxisAutoScaleMin = chart.YAxisAutoScaleMax = chart.YAxisAutoScaleMin = true;
             chart.SetMinorTicsVisible(true);
-            chart.MaxXAxis = (double)maxValue;
+            chart.MaxXAxis = maxValue;
             // A 10% headroom: maxCount 50 gives a y maximum of 55.
-            chart.MaxYAxis = (double)(maxCount + (maxCount * .1));
+            chart.MaxYAxis = maxCount + (maxCount * .1);
             chart.SetMajorGridLinesVisible(true);
             chart.setGateMinMaxValues(minValue, maxValue);
             chart.SetBarValues(lowGate, highGate);
@@ -431,7 +431,7 @@ namespace TC10_Image_Analyzer
             {
                 minValue = lowGate;
             }
-            chart.SetMinMaxRectangleheight(0d, (double)maxCount);
+            chart.SetMinMaxRectangleheight(0d, maxCount);
             Dictionary<string, Dictionary<int, int>> displayBin = new Dictionary<string, Dictionary<int, int>>();
             foreach (CellLivingStatus stat in dataBin.Keys)
             {
@@ -447,8 +447,8 @@ namespace TC10_Image_Analyzer
             chart.HistogramDatabin(displayBin, sizeBin);
             chart.XAxisAutoScaleMax = chart.XAxisAutoScaleMin = chart.YAxisAutoScaleMax = chart.YAxisAutoScaleMin = true;
             chart.SetMinorTicsVisible(true);
-            chart.MaxXAxis =(double)maxValue;
-            chart.MaxYAxis = (double)(maxCount + (maxCount * .1));
+            chart.MaxXAxis =maxValue;
+            chart.MaxYAxis = maxCount + (maxCount * .1);
             chart.SetMajorGridLinesVisible(true);
             chart.setGateMinMaxValues(minValue, maxValue);
             chart.SetBarValues(lowGate, highGate);
