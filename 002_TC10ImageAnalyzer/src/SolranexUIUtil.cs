@@ -175,15 +175,13 @@ namespace TC10_Image_Analyzer
                 string[] sumrow = new string[0];
                 if (isTryPan)
                 {
-                    string[] sum = new string[] { Properties.Resources.GridCountSumHeader, sumRow[CellLivingStatus.CellLivingStatusTotalCell].ToString(), sumRow[CellLivingStatus.CellLivingStatusLiveCell].ToString(), sumRow[CellLivingStatus.CellLivingStatusDeadCell].ToString()};
-                    sumrow = sum;
+                    sumrow = new string[] { Properties.Resources.GridCountSumHeader, sumRow[CellLivingStatus.CellLivingStatusTotalCell].ToString(), sumRow[CellLivingStatus.CellLivingStatusLiveCell].ToString(), sumRow[CellLivingStatus.CellLivingStatusDeadCell].ToString()};
                 }
                 else
                 {
                     // Without trypan only the total is shown; the live and dead sums are left
                     // blank even if they were counted.
-                    string[] sum = new string[] { Properties.Resources.GridCountSumHeader, sumRow[CellLivingStatus.CellLivingStatusTotalCell].ToString(), "", "" }; //assume no alive or dead cell
-                    sumrow = sum;
+                    sumrow = new string[] { Properties.Resources.GridCountSumHeader, sumRow[CellLivingStatus.CellLivingStatusTotalCell].ToString(), "", "" }; //assume no alive or dead cell
                 }
                 grid.Rows.Add(sumrow);
             }
@@ -363,9 +361,7 @@ namespace TC10_Image_Analyzer
             chart.ClearGraph();
             chart.ResetColor();
             chart.Gated = commonGated;
-            string appTitle = string.Empty;
-            appTitle = chartTitle;
-            chart.ChartTitle = appTitle;
+            chart.ChartTitle = chartTitle;
             chart.SetXAxis("Cell Diameter (" + "µm" + ")", 0, 0, 0, 0);
             chart.SetYAxis("Cell Count", 0, 0, 0, 0);
             int minValue = 0;
