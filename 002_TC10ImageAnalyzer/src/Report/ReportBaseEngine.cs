@@ -327,15 +327,15 @@ namespace TC10_Image_Analyzer.Report
                 // The logo is copied into a new Bitmap before being handed to the PDF image
                 // element, which reads it at once, so the copy is disposed straight after.
                 Bitmap bitmap = new Bitmap(commonReportData.CompanyLogo.DataAsImage);
-                ceTe.DynamicPDF.PageElements.Image image1 = new ceTe.DynamicPDF.PageElements.Image(bitmap, 0, 0);
+                ceTe.DynamicPDF.PageElements.Image logoImage = new ceTe.DynamicPDF.PageElements.Image(bitmap, 0, 0);
                 bitmap.Dispose();
                 // The logo is centred horizontally and its bottom edge sits on the bottom of the
                 // body.
-                image1.X = (page.Dimensions.Body.Width - image1.Width) / 2;
-                image1.Y = page.Dimensions.Body.Height - image1.Height;
+                logoImage.X = (page.Dimensions.Body.Width - logoImage.Width) / 2;
+                logoImage.Y = page.Dimensions.Body.Height - logoImage.Height;
                 
-                template.Elements.Add(image1);
-                pageFooterHeight = Math.Max(pageFooterHeight, image1.Height);
+                template.Elements.Add(logoImage);
+                pageFooterHeight = Math.Max(pageFooterHeight, logoImage.Height);
             }
         }
 
@@ -506,12 +506,12 @@ namespace TC10_Image_Analyzer.Report
             for (int i = 1; i < reportDataTable.Count; i++)
             {
                 positionX = 0;
-                Row2 row1 = table.Rows.Add(this.TableCellFont, this.TableCellFontSize);
-                float rowHeight = row1.Height;
+                Row2 dataRow = table.Rows.Add(this.TableCellFont, this.TableCellFontSize);
+                float rowHeight = dataRow.Height;
 
                 foreach (string rowValue in reportDataTable[i])
                 {
-                    Cell2 cell = row1.Cells.Add(rowValue);
+                    Cell2 cell = dataRow.Cells.Add(rowValue);
                 }
             }
             // Height comes from the rows actually added, and width from the summed column widths,
