@@ -299,8 +299,7 @@ namespace PriviNor.CellCount
             double oppositeTotal =
                 (list[CompileResults.misinterpretedDeadLive].Count)
                 + (list[CompileResults.misinterpretedLiveDead].Count);
-            // The "Live" figure is live cells in the corrected set that were marked dead...
-            // actually it is misinterpretedDeadLive, dead in the corrected set but marked
+            // The "Live" figure is misinterpretedDeadLive, dead in the corrected set but marked
             // otherwise; Dead shows the reverse.
             string opposite = string.Format("Opposite:{0} Live {1}({3}%) Dead {2}({4}%) Total {5}({6}%)",
                 "\t\t",

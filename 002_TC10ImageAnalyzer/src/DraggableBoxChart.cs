@@ -10,7 +10,6 @@ using PriviNor.Common;
 using PriviNor.BioscienceSource.Instrumentation;
 using PriviNor.Mathematics;
 using PriviNor.CustomControls.ThirdParty;
-using TC10_Image_Analyzer.BoundingBox;
 #endregion
 
 
