@@ -1,5 +1,5 @@
 // Stand-in for the commercial ceTe DynamicPDF library, which no package registry here serves.
-// It holds only the members that the report engine (002_TC10ImageAnalyzer/src/Report) calls, is
+// It holds only the members that the report engine (TC10_Image_Analyzer/Report) calls, is
 // written from those callers and not from the vendor's library, and hands the drawing on to
 // PDFsharp 6.2.4. This file: the document, its pages, page sizes and the security settings.
 using System;
