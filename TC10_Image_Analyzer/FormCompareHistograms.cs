@@ -295,8 +295,6 @@ namespace TC10_Image_Analyzer {
                     columnText = "NA";
                 }
 
-                // Cell indexes 4 and 6 are ColumnDatas.SizeChange and
-                // ColumnDatas.ConcentrationChange.
                 row.Cells[(int)ColumnDatas.SizeChange].Value = columnText;
                 if (concentractionChange.ContainsKey(sampleName) && terpanFlag != false) {
                     columnText = concentractionChange[sampleName].ToString("F2");
