@@ -7,7 +7,9 @@ namespace TC10_Image_Analyzer
     /// <summary>
     /// Borderless startup window that shows SplashImage over its whole client area. It closes
     /// itself once another window of the application is visible, checking every 1.5 s after the
-    /// message loop starts.
+    /// message loop starts. A close asked while a modal message box disables the splash is dropped
+    /// under Mono, so it is asked again on each tick until it takes effect; disposing the form
+    /// stops the timer.
     /// </summary>
     public class SplashForm : Form
     {
@@ -39,7 +41,6 @@ namespace TC10_Image_Analyzer
             {
                 if (form != this && form.Visible)
                 {
-                    m_CloseTimer.Stop();
                     Close();
                     return;
                 }

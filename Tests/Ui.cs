@@ -14,16 +14,16 @@ namespace PriviNor.Tests
 {
     /// <summary>
     /// Test helper for the windows (run under Xvfb): runs an action and answers every modal
-    /// window it opens (message boxes, file dialogs, prompts) with one result, and returns the
-    /// texts of the message boxes shown.
+    /// window it opens (message boxes, file dialogs, prompts) with one result, after the given
+    /// milliseconds, and returns the texts of the message boxes shown.
     /// </summary>
     public static class Ui
     {
-        public static List<string> Answer(DialogResult answer, Action action)
+        public static List<string> Answer(DialogResult answer, Action action, int after = 50)
         {
             List<string> shown = new List<string>();
             HashSet<Form> before = new HashSet<Form>(Application.OpenForms.Cast<Form>());
-            using (Timer timer = new Timer { Interval = 50 })
+            using (Timer timer = new Timer { Interval = after })
             {
                 timer.Tick += delegate
                 {

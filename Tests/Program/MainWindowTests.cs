@@ -61,16 +61,40 @@ namespace PriviNor.Tests.Program
             MDIParent main = Ui.NewMain();
             try
             {
-                Stopwatch watch = Stopwatch.StartNew();
-                while (!splash.IsDisposed && watch.ElapsedMilliseconds < 5000)
-                    Ui.Pump();
-                Assert.True(splash.IsDisposed);
+                Assert.True(Closes(splash));
                 Assert.True(main.Visible);
             }
             finally
             {
                 Ui.CloseAll(main);
             }
+        }
+
+        [Fact]
+        public void Start_TheSplashStillClosesAfterAMessageShownOverIt()
+        {
+            ProgramType("Program").GetMethod("LaunchSplash", Hidden).Invoke(null, null);
+            SplashForm splash = Application.OpenForms.OfType<SplashForm>().Single();
+            MDIParent main = new MDIParent { Args = new[] { CountFile.Write() } };
+            try
+            {
+                // The plain .jpg's warning is answered after the splash's first tick (1.5 s).
+                Assert.Single(Ui.Answer(DialogResult.OK, main.Show, 2000));
+                Assert.True(Closes(splash));
+            }
+            finally
+            {
+                Ui.CloseAll(main);
+            }
+        }
+
+        /// <summary>Lets the splash's timer run for up to 5 s; true once the splash is gone.</summary>
+        private static bool Closes(SplashForm splash)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!splash.IsDisposed && watch.ElapsedMilliseconds < 5000)
+                Ui.Pump();
+            return splash.IsDisposed;
         }
 
         [Fact]
